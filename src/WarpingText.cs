@@ -1,0 +1,52 @@
+using UnityEngine;
+using UnityEngine.UI;
+using TMPro;
+
+public class WarpingText : MonoBehaviour
+{
+    public string IncorrectLetters;
+
+    private TMPro.Examples.WarpTextExample Text;
+    private TextMeshProUGUI TMPComponant;
+
+    float time;
+    float Duration = 2f;
+    // Start is called before the first frame update
+    void Start()
+    {
+        // The shake component is removed before the warp is added, so only one effect edits the
+        // text vertices.
+        Destroy(GetComponent<TMPro.Examples.VertexShakeA>());
+        Text = gameObject.AddComponent<TMPro.Examples.WarpTextExample>();
+        // The warp is kept off until the first Update, after VertexCurve has been set below.
+        Text.enabled = false;
+        TMPComponant = GetComponent<TextMeshProUGUI>();
+        TMPComponant.text = IncorrectLetters;
+
+        // Two peaks across the text width give a wave that rises from 2 to 5 and back, twice.
+        Text.VertexCurve = new AnimationCurve(new Keyframe(0, 2), new Keyframe(0.25f, 5), new Keyframe(0.5f, 2), new Keyframe(0.75f, 5), new Keyframe(1, 2));
+    }
+
+    // Update is called once per frame
+    void Update()
+    {
+        if(!Text.enabled)
+        {
+            Text.enabled = true;
+        }
+        
+        time += Time.deltaTime / Duration;
+        // Called every frame, this restarts a half-second fade to transparent that ignores time
+        // scale.
+        TMPComponant.CrossFadeColor(new Color(1, 1, 1, 0), Duration/4, false, true);
+
+        // Lerp clamps time to 1, so the warp reaches its full scale of 30 after Duration seconds
+        // and holds there.
+        Text.CurveScale = Mathf.Lerp(0, 30, time);
+
+        if(time >= Duration)
+        {
+            Destroy(gameObject);
+        }
+    }
+}
