@@ -244,7 +244,7 @@ public partial class GameLoop : MonoBehaviour {
     }
     
     
-    private void FlyToCountry(int countryIndex, float duration, bool AlwaysWoosh, bool missionLocate = false, float zoomOverride = 0.2f)
+    private void FlyToCountry(int countryIndex, float duration = DefaultFlyDuration, bool AlwaysWoosh = false, bool missionLocate = false, float zoomOverride = 0.2f)
     {
         map.allowUserDrag = false;
         // Halving happens before the woosh clip is chosen, so a 2 second flight becomes 1 second
@@ -292,7 +292,8 @@ public partial class GameLoop : MonoBehaviour {
     private void HUDBasicsEnable()
     {
         DialogueManager.SetActive(true);
-        StatsPanel.SetActive(true);
+        // Hidden through the opening dialogue: FIRSTCOUNTRY shows it on its first frame.
+        StatsPanel.SetActive(false);
         TextInput.SetActive(true);
         TextCursor.SetActive(true);
         ChooseCountryPanel.SetActive(true);

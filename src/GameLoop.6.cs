@@ -28,6 +28,15 @@ public partial class GameLoop : MonoBehaviour
 
 
         //MODIFIES: None
+        //EFFECTS: Hides both icons that mark a country which can't be conquered or asked about
+        private void DisableCantConquerIcon()
+        {
+            CantConquerThis.SetActive(false);
+            CantConquerThis_AskArmy.SetActive(false);
+        }
+
+
+        //MODIFIES: None
         //EFFECTS: Returns to the last selected country (for use with mouse clicks around the map)
         public void PressRecentreButton()
         {

@@ -3,18 +3,10 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.CompilerServices;
-using ArabicSupport;
-using FigmaToUnityUI.Components;
-using FigmaToUnityUI.Components.Effects;
-using FigmaToUnityUI.Components.Input;
-using FigmaToUnityUI.Components.Scroll;
 using WorldMapStrategyKit;
 using UnityEngine;
 using TMPro;
 using UnityEngine.UI;
-using RTLTMPro;
-using WorldMapStrategyKit.PathFindAStar;
-using WorldMapStrategyKit.RuntimeSerialization;
 
 public partial class GameLoop : MonoBehaviour {
 
@@ -280,6 +272,15 @@ public partial class GameLoop : MonoBehaviour {
             }
         }
         return "no capital found";
+    }
+    //  The naming hint for a country, from the Notes column of the capitals table
+    private string GetCountryNotes (string country) {
+        for (int i = 0; i < Capitals.Count(); i++) {
+            if (Capitals[i]["Country"].ToString() == country) {
+                return Capitals[i]["Notes"].ToString();
+            }
+        }
+        return string.Empty;
     }
     public string GetCountryFromCapitalName (string capital) {
         for (int i = 0; i < Capitals.Count(); i++) {
@@ -679,6 +680,17 @@ public partial class GameLoop : MonoBehaviour {
         newExplosion.GetComponent<Animator>().Play("Explosion" + UnityEngine.Random.Range(1, 7).ToString());
     }
 
+    //  Sets a few fires burning around the revolting country, one after another
+    private IEnumerator GenerateFires () {
+        Vector2 centre = map.countries[SelectedCountryIndex].center;
+        for (int i = 0; i < 3; i++) {
+            GameObject smoke = Instantiate(SmokeEffectPrefab, IconOverlayLayer.transform);
+            smoke.WMSK_MoveTo(UnityEngine.Random.insideUnitCircle * 0.01f + centre);
+            SmokeObjects.Add(smoke);
+            yield return new WaitForSeconds(UnityEngine.Random.Range(0.1f, 0.4f));
+        }
+    }
+
     private IEnumerator GenerateMultiExplosion (int explosionNum, Vector2 centre, float spreadMultiplyer = 1f, bool heartsEnabled = false) {
         for (int i = 0; i < explosionNum; i++) {
             // The scatter radius is 0.01 map units times spreadMultiplyer around the centre.
@@ -726,6 +738,29 @@ public partial class GameLoop : MonoBehaviour {
         }
         else {
             ScoreMaxGlow.SetActive(false);
+        }
+    }
+
+    //  A wrong answer takes the multiplier back to x1.0
+    private void MultiplierBreak () {
+        Player.ScoreMultiplyer = 1;
+        ScoreMultiplierHUD.text = "x1.0";
+        ScoreMaxGlow.SetActive(false);
+        AnimationManager.ScoreMultiBreak();
+    }
+
+    //  Raises the high score of this game's mode when it has been beaten
+    private void HighScoreCheck () {
+        ref int highscore = ref Manager.PlayerProgress.CountryHighscore;
+        if (Player.FlagMode) {
+            highscore = ref Manager.PlayerProgress.FlagHighscore;
+        }
+        else if (Player.CapitalMode) {
+            highscore = ref Manager.PlayerProgress.CapitalHighscore;
+        }
+        if (Player.Score > highscore) {
+            highscore = Player.Score;
+            HighscoreAchieved = true;
         }
     }
 

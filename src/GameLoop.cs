@@ -10,7 +10,12 @@ public partial class GameLoop : MonoBehaviour
 
     public WorldMapStrategyKit.WMSK map;
 
-    public enum GamePhases { SETUP, RESHOW, EXPLAIN, MAIN, MULTI, BACK, BLITZ, DEFEND };
+    public enum GamePhases { SETUP, RESHOW, EXPLAIN, MAIN, MULTI, BACK, BLITZ, DEFEND, CONTINUEGAME, PREAMBLE, INTRO, DIALOGUE, FIRSTCOUNTRY, NEXTCOUNTRY, ANSWERCOUNTRY, TYPOENTERED, SUCCESS, FAILURE, GAMEWIN, GAMELOSE, TRIVIAQUESTION, TRIVIAANSWER, TRIVIASUCCESS, TRIVIAFAILURE, FLAGQUESTION, FLAGANSWER, FLAGSUCCESS, FLAGFAILURE, CAPITALQUESTION, CAPITALANSWER, CAPITALSUCCESS, CAPITALFAILURE, ENEMYNOTICED, ENEMYAPPEAR, ENEMYREAPPEAR, ENEMYSPREAD, ENEMYTAUNT, ENEMYQUESTION, ENEMYQUESTIONREVISIT, ENEMYFIGHT, ENEMYQUESTIONSUCCESS, ENEMYQUESTIONFAILURE, ENEMYFAILURE, ENEMYOVERFAILURE, OVERRUN, OVERRUNLOSS, OVERRUNSURVIVE, REVOLT, REVOLTANSWER, REVOLTSUCCESS, REVOLTFAILURE, MISSIONFIRST, MISSIONSELECT, MISSIONGENERATE, MISSIONCONFIRMED, MISSIONDONE, SUPERWEAPONAIM, SUPERWEAPONFIRE, UPGRADES, UPGRADESFIRST, UPGRADESCHOSEN, ASKARMY, ASKARMYQUESTION, ASKARMYCORRECT, ASKARMYFAILURE, CRAIGMEET, CRAIGSTART, CRAIGFIRST, CRAIGMAINPHASE, CRAIGCORRECT, CRAIGWRONG, CRAIGPAUSE, CRAIGEND };
+    /// <summary>
+    /// The upgrades an UpgradeNode can stand for.
+    /// </summary>
+    public enum Upgrades { ARMY1, INTEL1, INTEL2, ARMY2, BOTH1, SUPERSLOT, SUPERWEP, REVEALCONQUERED, DINORESIST, BLITZDURATION, BLITZFREQ, MORETRIVIA, MORECAPITALSFLAGS, CONQUERRANDOM, GLOBALHINTS };
+    public enum EnemyQuestionResult { Success, Failure, Overfailure };
     private GamePhases CurrentPhase;
     private GamePhases NextPhase;
 
@@ -345,4 +350,29 @@ public partial class GameLoop : MonoBehaviour
         AudioManager.Play("AmbienceControl");
     }
     #endregion
+
+    /// <summary>
+    /// Reads the options kept in PlayerPrefs, and turns the camera half a turn about its view axis
+    /// for an upside-down game.
+    /// </summary>
+    private void CheckGameOptions()
+    {
+        Manager.Instance.FasterFlying = PlayerPrefs.GetInt("FasterFlying", 0) == 1;
+        Camera.main.transform.rotation = Quaternion.Euler(0f, 0f, Player.UpsideDown ? 180f : 0f);
+    }
+
+    private void SaveGame()
+    {
+        SaveLoad.Save(Player);
+        SaveLoad.SaveProgress(Manager.PlayerProgress);
+    }
+
+    /// <summary>
+    /// Saves a frame later, once the phase change that asked for it has finished.
+    /// </summary>
+    private IEnumerator SaveGameStaggered()
+    {
+        yield return null;
+        SaveGame();
+    }
 }

@@ -27,3 +27,12 @@ public class UpgradeDatabase : ScriptableObject
     public List<Upgrade> UpgradesT3;
 
 }
+
+/// <summary>
+/// The upgrade IDs used in UpgradeDatabase, parsed by name in GameLoop.ProcessUpgrade.
+/// </summary>
+public enum UpgradeID
+{
+    INTEL1, ARMY1, DINORES, RANDOM, SCORE20, INTEL2, ARMY2, BOTH1, SUPERSLOT,
+    BLITZDURATION, BLITZFREQ, MORETRIVIA, MORECAPITALSFLAGS, SCORE50, SUPERWEP, GLOBALHINTS, BOTH3, SCORE100
+}
