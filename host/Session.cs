@@ -121,7 +121,8 @@ namespace Host
             else if (needsInteractable && selectable != null && !selectable.IsInteractable()) output.WriteLine(name + " is not interactable");
             else
             {
-                var handlers = target.GetComponents<T>();
+                // As Unity's event system does, only enabled components take pointer events.
+                var handlers = target.GetComponents<T>().Where(h => !(h is Behaviour b) || b.isActiveAndEnabled).ToArray();
                 if (handlers.Length == 0) output.WriteLine(name + " does not take that");
                 foreach (var h in handlers)
                 {
@@ -138,7 +139,7 @@ namespace Host
         static IEnumerable<GameObject> Visible(GameObject go)
         {
             var canvas = go.GetComponent<Canvas>();
-            if (!go.activeSelf || (canvas != null && !canvas.enabled)) yield break;
+            if (!go.activeSelf || (canvas != null && !canvas.enabled) || (Scenes.OnScreen.TryGetValue(go.name, out var shown) && !shown())) yield break;
             yield return go;
             foreach (Transform child in go.transform)
             {

@@ -47,6 +47,51 @@ public partial class GameLoop : MonoBehaviour
         }
 
 
+        //MODIFIES: Player.Intel, InputText or the flag buttons
+        //EFFECTS: Spends one intel to lock a third of the answer's letters, or to rule out one wrong flag
+        public void UseIntel()
+        {
+            PlayerChangeIntel(-1);
+            AudioManager.Play("UseIntel");
+            if (Player.FlagMode)
+            {
+                // FlagAnswerButtonList[0] holds the correct flag, so only the others can be ruled out.
+                List<GameObject> wrongFlags = FlagAnswerButtonList.Skip(1).Where(b => b.GetComponent<Button>().interactable).ToList();
+                GameObject ruledOut = wrongFlags[UnityEngine.Random.Range(0, wrongFlags.Count)];
+                ruledOut.GetComponent<Button>().interactable = false;
+                Player.FlagMultiData.Find(f => f.Country == SelectedCountryName).DisabledCountries.Add(ruledOut.transform.GetComponentsInChildren<Image>(true)[1].sprite.name);
+            }
+            else
+            {
+                string answer = Player.CapitalMode ? GetCapitalFromCountryName(SelectedCountryName) : SelectedCountryName;
+                // Hardcore input is only as long as what was typed, so it is padded as CheckAnswer pads it.
+                InputText = InputText.PadRight(answer.Length);
+                List<int> hiddenSlots = Enumerable.Range(0, answer.Length).Where(i => answer[i] != ' ' && !char.IsUpper(InputText[i])).ToList();
+                // A third of the answer's letters, rounded up, so at least one: "Peru" reveals 2.
+                int revealCount = Math.Min(hiddenSlots.Count, (answer.Count(c => c != ' ') + 2) / 3);
+                System.Text.StringBuilder newInput = new System.Text.StringBuilder(InputText);
+                System.Text.StringBuilder hintedLetters = new System.Text.StringBuilder(new string(' ', InputText.Length));
+                for (int n = 0; n < revealCount; n++)
+                {
+                    int slot = hiddenSlots[UnityEngine.Random.Range(0, hiddenSlots.Count)];
+                    hiddenSlots.Remove(slot);
+                    newInput[slot] = hintedLetters[slot] = char.ToUpper(answer[slot]);
+                }
+                InputText = newInput.ToString();
+                // The new letters stay invisible while the scrambling copy plays over them.
+                UpdateDisplayedTextInvisible(hintedLetters.ToString());
+                CharacterRandomizer randomizer = Instantiate(TextInput, GameHUD.transform).AddComponent<CharacterRandomizer>();
+                randomizer.hintedLetters = hintedLetters.ToString();
+                if (PreviousIntelCoroutine != null)
+                {
+                    StopCoroutine(PreviousIntelCoroutine);
+                }
+                PreviousIntelCoroutine = StartCoroutine(UpdateDisplayedText_Delayed(randomizer.duration));
+            }
+            UpdateUI();
+        }
+
+
         //MODIFIES: None
         //EFFECTS: Hides two wrong answers when intel is used and disables the button
         public void UseIntelOnEnemyQuestion()

@@ -75,16 +75,18 @@ namespace UnityEngine
         public Component GetComponent(Type type) => components.FirstOrDefault(c => !c.destroyed && type.IsInstanceOfType(c));
         public T[] GetComponents<T>() => components.Where(c => !c.destroyed).OfType<T>().ToArray();
 
-        /// <summary>The object itself is always searched; its children only while active, unless includeInactive.</summary>
-        public T GetComponentInChildren<T>(bool includeInactive = false) =>
-            GetComponents<T>().Concat(GetComponentsInChildren<T>(includeInactive)).FirstOrDefault();
+        public T GetComponentInChildren<T>(bool includeInactive = false) => GetComponentsInChildren<T>(includeInactive).FirstOrDefault();
 
+        /// <summary>
+        /// The object itself is always searched; a child only while it is active below this object,
+        /// unless includeInactive.
+        /// </summary>
         public T[] GetComponentsInChildren<T>(bool includeInactive = false)
         {
-            var found = new List<T>();
-            foreach (var go in Engine.Tree(this))
+            var found = new List<T>(GetComponents<T>());
+            foreach (Transform child in transform)
             {
-                if (includeInactive || go.activeInHierarchy) found.AddRange(go.GetComponents<T>());
+                if (includeInactive || child.gameObject.activeSelf) found.AddRange(child.gameObject.GetComponentsInChildren<T>(includeInactive));
             }
             return found.ToArray();
         }
