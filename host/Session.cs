@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Text;
 using System.Text.RegularExpressions;
 using TMPro;
@@ -177,7 +178,8 @@ namespace Host
         }
 
         /// <summary>
-        /// The map's coloured countries. Names show where the map shows labels, or for conquered
+        /// The map's coloured countries (a dino country the player can select is "contested"), and
+        /// the country the camera flies to. Names show where the map shows labels, or for conquered
         /// countries; other countries show where they lie.
         /// </summary>
         static string Map()
@@ -186,14 +188,20 @@ namespace Host
             if (map == null || !map.gameObject.activeInHierarchy) return string.Empty;
             string Where(Country c) => map.showCountryNames ? c.name : $"the country at {Math.Abs(c.center.x * 360):0.#}{(c.center.x < 0 ? "W" : "E")} {Math.Abs(c.center.y * 180):0.#}{(c.center.y < 0 ? "S" : "N")}";
             var sb = new StringBuilder();
-            foreach (var (kind, field) in new[] { ("selected", "SelectedColor"), ("selectable", "SelectableColor"), ("dino", "EnemyColor"), ("conquered", "ConqueredColor") })
+            // A selectable dino country takes the loop's ContestedColor, which it blends at start.
+            var palette = new Dictionary<string, Color>(Scenes.Palette) { ["ContestedColor"] = GameLoop.Instance == null ? default : (Color)typeof(GameLoop).GetField("ContestedColor", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(GameLoop.Instance) };
+            foreach (var (kind, field) in new[] { ("selected", "SelectedColor"), ("selectable", "SelectableColor"), ("dino", "EnemyColor"), ("contested", "ContestedColor"), ("conquered", "ConqueredColor") })
             {
-                var countries = map.countries.Where(c => map.SurfaceColors.TryGetValue(c.name, out var colour) && colour == Scenes.Palette[field]).ToList();
+                var countries = map.countries.Where(c => map.SurfaceColors.TryGetValue(c.name, out var colour) && colour == palette[field]).ToList();
                 if (countries.Count == 0) continue;
                 var shown = kind == "conquered" ? countries.Select(c => c.name) : countries.Select(Where);
                 sb.AppendLine("  Map " + kind + ": " + string.Join("; ", shown));
             }
-            if (map.isFlying) sb.AppendLine("  Map: flying");
+            if (map.isFlying)
+            {
+                var target = map.countries.FirstOrDefault(c => c.center == map.viewCenter);
+                sb.AppendLine("  Map: flying" + (target != null ? " to " + Where(target) : string.Empty));
+            }
             return sb.ToString();
         }
 

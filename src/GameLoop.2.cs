@@ -722,7 +722,7 @@ public partial class GameLoop : MonoBehaviour
 
                 // redraw country and loop back to the asking country state
                 string revoltCountry = Player.ConqueredCountries[UnityEngine.Random.Range(0, Player.ConqueredCountries.Count)];
-                while (Player.RevoltedCountries.Contains(revoltCountry) && map.GetCountryIndex(revoltCountry) == LastConqueredIndex) 
+                while (Player.RevoltedCountries.Contains(revoltCountry) || map.GetCountryIndex(revoltCountry) == LastConqueredIndex) 
                 {revoltCountry = Player.ConqueredCountries[UnityEngine.Random.Range(0, Player.ConqueredCountries.Count)]; } 
 
                 SelectedCountryName = revoltCountry;
@@ -794,8 +794,8 @@ public partial class GameLoop : MonoBehaviour
                 {                   
                     NextPhase = GamePhases.NEXTCOUNTRY;
                     UpdateDialogue(GamePhases.NEXTCOUNTRY);
-                    CurrentPhase = GamePhases.DIALOGUE;
                 }
+                CurrentPhase = GamePhases.DIALOGUE;
                 break;
 
             // there is no update function for the End game states, the game itself closes and opens a new scene instead

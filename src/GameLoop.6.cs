@@ -131,6 +131,7 @@ public partial class GameLoop : MonoBehaviour
                     break;
                 }
             }
+            UpdateUI();
         }
     #endregion
 
