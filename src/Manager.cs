@@ -38,6 +38,7 @@ public class Manager : MonoBehaviour
     [SerializeField] Toggle BlitzGameToggle;
     [SerializeField] Toggle HardcoreToggle;
     [SerializeField] Toggle NoDinoToggle;
+    [SerializeField] Toggle FasterFlyingToggle;
 
     [SerializeField] Canvas ScoreScreen;
     [SerializeField] TextMeshProUGUI ScoreText;
@@ -60,7 +61,16 @@ public class Manager : MonoBehaviour
     void Start()
     {
         UpdateContinueButton();
+        FasterFlyingToggle.isOn = PlayerPrefs.GetInt("FasterFlying", 0) == 1;
         AudioManager.instance.Play("M_MenuMusic");
+    }
+
+    /// <summary>
+    /// The faster-flying option, kept in PlayerPrefs, where GameLoop reads it when a game starts.
+    /// </summary>
+    public void SetFasterFlying(bool on)
+    {
+        PlayerPrefs.SetInt("FasterFlying", on ? 1 : 0);
     }
 
     /// <summary>

@@ -46,7 +46,8 @@ namespace WorldMapStrategyKit
     public class WMSK : MonoBehaviour
     {
         static WMSK cached;
-        public static WMSK instance => cached != null ? cached : cached = Engine.AllObjects()
+        /// <summary>The map of the current world; one kept from a world the engine has since reset is found again.</summary>
+        public static WMSK instance => cached != null && Engine.AllObjects().Contains(cached.gameObject) ? cached : cached = Engine.AllObjects()
             .Select(go => go.GetComponent<WMSK>()).FirstOrDefault(m => m != null);
 
         public string geodataResourcesPath = "Geodata/";
