@@ -46,8 +46,7 @@ namespace WorldMapStrategyKit
     public class WMSK : MonoBehaviour
     {
         static WMSK cached;
-        /// <summary>The map of the current world; one kept from a world the engine has since reset is found again.</summary>
-        public static WMSK instance => cached != null && Engine.AllObjects().Contains(cached.gameObject) ? cached : cached = Engine.AllObjects()
+        public static WMSK instance => cached != null ? cached : cached = Engine.AllObjects()
             .Select(go => go.GetComponent<WMSK>()).FirstOrDefault(m => m != null);
 
         public string geodataResourcesPath = "Geodata/";
