@@ -74,8 +74,10 @@ namespace Host
                     Engine.Frame();
                     break;
                 case "key":
+                    // Held for one frame, then let go, so two key commands are two presses.
                     if (Enum.TryParse(arg, true, out KeyCode key)) Input.Press(key);
                     else output.WriteLine("no key named " + arg);
+                    Engine.Frame();
                     Engine.Frame();
                     break;
                 case "click":

@@ -79,9 +79,9 @@ namespace Tests
             Assert.Equal(("central africa_ ________", 12), (Input, Cursor));
             play.Run("key RightArrow", "wait 0.1");
             Assert.Equal(13, Cursor);
-            // Two frames of Backspace are one held press: it acts once, then waits before repeating.
+            // Two presses of Backspace erase two letters.
             play.Run("key Backspace", "key Backspace", "wait 0.1");
-            Assert.Equal(("central afri_a_ ________", 12), (Input, Cursor));
+            Assert.Equal(("central afr__a_ ________", 11), (Input, Cursor));
 
             play.Run("key Return", "wait 0.5");
             Assert.Equal(("FIRSTCOUNTRY", 5), (play.Phase, Play.Player.Armies));
