@@ -85,7 +85,7 @@ namespace Tests
 
             play.Run("key Return", "wait 0.5");
             Assert.Equal(("FIRSTCOUNTRY", 5), (play.Phase, Play.Player.Armies));
-            play.Type("can republic");
+            play.Type("ican republic");
             Assert.Equal(new[] { "Central African Republic" }, Play.Player.ConqueredCountries);
         }
 
