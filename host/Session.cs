@@ -177,7 +177,7 @@ namespace Host
         }
 
         /// <summary>
-        /// The map's coloured countries. Names show where the map shows labels, or for conquered
+        /// The map's coloured countries and its war chest icons. Names show where the map shows labels, or for conquered
         /// countries; other countries show where they lie.
         /// </summary>
         static string Map()
@@ -193,6 +193,8 @@ namespace Host
                 var shown = kind == "conquered" ? countries.Select(c => c.name) : countries.Select(Where);
                 sb.AppendLine("  Map " + kind + ": " + string.Join("; ", shown));
             }
+            var chests = map.countries.Where(c => c.upgrade).ToList();
+            if (chests.Count > 0) sb.AppendLine("  Map war chests: " + string.Join("; ", chests.Select(Where)));
             if (map.isFlying) sb.AppendLine("  Map: flying");
             return sb.ToString();
         }

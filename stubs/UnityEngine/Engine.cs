@@ -28,6 +28,8 @@ namespace UnityEngine.StandIn
         /// <summary>Clears the whole world: objects, coroutines, time, input, scenes and assets.</summary>
         public static void Reset()
         {
+            // The old world's objects are gone: references still held to them compare equal to null.
+            foreach (var go in AllObjects()) { go.destroyed = true; go.components.ForEach(c => c.destroyed = true); }
             roots.Clear(); behaviours.Clear(); awoken.Clear(); started.Clear();
             coroutines.Clear(); destroyQueue.Clear(); Errors.Clear(); Scenes.Clear();
             loading = 0; pendingScene = null; SceneManagement.SceneManager.loaded = -1;
