@@ -180,8 +180,8 @@ namespace Host
         }
 
         /// <summary>
-        /// The map's coloured countries (a dino country the player can select is "contested"), and
-        /// the country the camera flies to. Names show where the map shows labels, or for conquered
+        /// The map's coloured countries (a dino country the player can select is "contested"), its
+        /// war chests, and the country the camera flies to. Names show where the map shows labels, or for conquered
         /// countries; other countries show where they lie.
         /// </summary>
         static string Map()
@@ -199,6 +199,8 @@ namespace Host
                 var shown = kind == "conquered" ? countries.Select(c => c.name) : countries.Select(Where);
                 sb.AppendLine("  Map " + kind + ": " + string.Join("; ", shown));
             }
+            var chests = map.countries.Where(c => c.upgrade).ToList();
+            if (chests.Count > 0) sb.AppendLine("  Map war chests: " + string.Join("; ", chests.Select(Where)));
             if (map.isFlying)
             {
                 var target = map.countries.FirstOrDefault(c => c.center == map.viewCenter);
