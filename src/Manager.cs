@@ -166,7 +166,8 @@ public class Manager : MonoBehaviour
     }
 
     /// <summary>
-    /// Continue is offered only while a save exists whose game is not over.
+    /// Continue is offered only while a save exists whose game is not over and has a conquered
+    /// country, which a continued game starts from.
     /// </summary>
     void UpdateContinueButton()
     {
@@ -175,6 +176,6 @@ public class Manager : MonoBehaviour
         {
             SaveLoad.Load(ref saved);
         }
-        ContinueButton.interactable = saved != null && !saved.GameOver;
+        ContinueButton.interactable = saved != null && !saved.GameOver && saved.ConqueredCountries.Count > 0;
     }
 }

@@ -50,6 +50,23 @@ namespace Tests
         }
 
         [Fact]
+        public void ContinueIsNotOfferedForASaveWithNothingConquered()
+        {
+            string data;
+            using (var first = new Play())
+            {
+                first.Start("Africa");
+                first.ToPhase("FIRSTCOUNTRY");
+                first.Run("wait 0.5");
+                Assert.True(SaveLoad.SaveExists());
+                data = first.Data + "-kept";
+                System.IO.Directory.Move(first.Data, data);
+            }
+            using var second = new Play(data: data);
+            Assert.Contains("Continue is not interactable", second.Run("click Continue"));
+        }
+
+        [Fact]
         public void ALostGameShowsItsScoreAndTheNextGameStartsFresh()
         {
             using var play = new Play();
