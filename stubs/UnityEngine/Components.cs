@@ -29,7 +29,14 @@ namespace UnityEngine
         /// <summary>The length of the current state's clip, as its animation would give it.</summary>
         public float StateLength = 1f;
 
-        public void SetTrigger(string name) => History.Add("trigger " + name);
+        /// <summary>When the last trigger was set, in game time.</summary>
+        public float LastTriggerTime = float.NegativeInfinity;
+
+        public void SetTrigger(string name)
+        {
+            History.Add("trigger " + name);
+            LastTriggerTime = Time.time;
+        }
         public void SetBool(string name, bool value) => Bools[name] = value;
 
         public void Play(string stateName)
