@@ -90,9 +90,14 @@ namespace Host
                     Pointer(arg, (IPointerExitHandler h) => h.OnPointerExit(new PointerEventData()), false);
                     break;
                 case "country":
+                    // The left button goes down on the map, away from the HUD, and comes up on the
+                    // country: the map's click and the button's release come in the same frame.
                     int index = WMSK.instance == null ? -1 : WMSK.instance.GetCountryIndex(arg);
                     if (index < 0) output.WriteLine("no country named " + arg + " on the map");
-                    else WMSK.instance.ClickCountry(index);
+                    Input.mousePosition = new Vector3(Screen.width / 2, Screen.height / 2);
+                    Input.Press(KeyCode.Mouse0);
+                    Engine.Frame();
+                    if (index >= 0) WMSK.instance.ClickCountry(index);
                     Engine.Frame();
                     break;
                 case "wait":
