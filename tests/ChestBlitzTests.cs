@@ -10,14 +10,9 @@ namespace Tests
 {
     public class ChestBlitzTests
     {
-        static List<string> Selectable => Play.Field<List<string>>(Play.Loop, "SelectableCountries");
         static UpgradeManager Chest => Play.Find("WarChestUI").GetComponent<UpgradeManager>();
         static UpgradeDatabase Data => Play.Field<UpgradeDatabase>(Chest, "upgradeData");
         static string Label(string name) => Play.Find(name).GetComponent<TextMeshProUGUI>().text;
-
-        /// <summary>The answer button showing the text, or one not showing it.</summary>
-        static string AnswerButton(string text, bool right = true) =>
-            "ABCD".Select(c => "AnswerButton" + c).First(n => (Label(n) == text) == right);
 
         static string FlagButton(string country, bool right = true) =>
             new[] { "FlagBlitzA", "FlagBlitzB" }.First(n => (Play.Find(n).GetComponent<Image>().sprite.name == country) == right);
@@ -48,7 +43,7 @@ namespace Tests
         {
             using var play = Started(1, "Africa");
             ConquerFirst(play);
-            string chest = Play.Player.UpgradeBonusCountries.First(Selectable.Contains);
+            string chest = Play.Player.UpgradeBonusCountries.First(Play.Selectable.Contains);
             Assert.True(WMSK.instance.countries[WMSK.instance.GetCountryIndex(chest)].upgrade);
             Assert.NotNull(Icon(chest));
             Click(play, chest);
@@ -161,7 +156,7 @@ namespace Tests
             play.ToPhase("NEXTCOUNTRY");
             Assert.Equal(chests.OrderBy(n => n), WMSK.instance.countries.Where(c => c.upgrade).Select(c => c.name).OrderBy(n => n));
             Assert.All(chests, c => Assert.NotNull(Icon(c)));
-            string chest = chests.First(Selectable.Contains);
+            string chest = chests.First(Play.Selectable.Contains);
             Click(play, chest);
             play.ToPhase("ANSWERCOUNTRY");
             play.Type(Play.Answer);
@@ -184,20 +179,20 @@ namespace Tests
             play.ToPhase("CRAIGSTART");
             Assert.Equal(1, Play.Player.BlitzCraigs);
 
-            string start = Selectable[0];
+            string start = Play.Selectable[0];
             string question = play.Run("wait 0.5") + Click(play, start);
             Assert.Equal(("CRAIGMAINPHASE", start, 0), (play.Phase, Play.Selected, Play.Player.BlitzCraigs));
             Assert.Contains("BlitzCraigTimerText: 12", question);
             Assert.Contains("] " + start, question);
 
-            play.Run("click " + AnswerButton(start));
+            play.Run("click " + Play.AnswerButton(start));
             Assert.Contains(start, Play.Player.ConqueredCountries);
             Assert.Equal(("CRAIGMAINPHASE", 10), (play.Phase, Play.Player.CraigCountdown));
             string next = Play.Selected;
             Assert.NotEqual(start, next);
 
             float before = Play.Loop.CraigTimer;
-            play.Run("click " + AnswerButton(next, false));
+            play.Run("click " + Play.AnswerButton(next, false));
             Assert.Equal(before - 3f - Time.Step, Play.Loop.CraigTimer, 3);
             Assert.DoesNotContain(next, Play.Player.ConqueredCountries);
             Assert.NotEqual(next, Play.Selected);
@@ -214,17 +209,17 @@ namespace Tests
             using var play = new Play(seed: 1, data: Play.DataWith(Play.Unlocked("ACH_BLITZ1")));
             play.Start("Africa", "BlitzGame");
             play.ToPhase("CRAIGSTART");
-            Assert.Equal((1, 0, 10f, 49), (Play.Player.Armies, Play.Player.Intel, Play.Player.TotalCraigTime, Selectable.Count));
+            Assert.Equal((1, 0, 10f, 49), (Play.Player.Armies, Play.Player.Intel, Play.Player.TotalCraigTime, Play.Selectable.Count));
             Click(play, "Egypt");
             Assert.Equal("CRAIGMAINPHASE", play.Phase);
 
             float before = Play.Loop.CraigTimer;
-            play.Run("click " + AnswerButton(Play.Answer, false), "wait 3");
+            play.Run("click " + Play.AnswerButton(Play.Answer, false), "wait 3");
             Assert.Equal(before - 6f - Time.Step, Play.Loop.CraigTimer, 2);
             before = Play.Loop.CraigTimer;
-            play.Run("click " + AnswerButton(Play.Answer));
+            play.Run("click " + Play.AnswerButton(Play.Answer));
             Assert.Equal(before + 4f - Time.Step, Play.Loop.CraigTimer, 2);
-            for (int i = 1; i < 25; i++) play.Run("click " + AnswerButton(Play.Answer), "wait 0.2");
+            for (int i = 1; i < 25; i++) play.Run("click " + Play.AnswerButton(Play.Answer), "wait 0.2");
             Assert.Equal(25, Play.Player.ConqueredCountries.Count);
             Assert.Contains("Phew, time for a breather.", play.Run("wait 3", "show"));
             play.ToPhase("CRAIGPAUSE");
@@ -232,12 +227,12 @@ namespace Tests
             play.Run("wait 5");
             Assert.Equal(paused, Play.Loop.CraigTimer);
 
-            Click(play, Selectable[0]);
+            Click(play, Play.Selectable[0]);
             Assert.Equal("CRAIGMAINPHASE", play.Phase);
             Assert.Equal(9.5f, Play.Loop.CraigTimer, 2);
-            for (int i = 0; i < 23; i++) play.Run("click " + AnswerButton(Play.Answer), "wait 0.2");
+            for (int i = 0; i < 23; i++) play.Run("click " + Play.AnswerButton(Play.Answer), "wait 0.2");
             Assert.Equal("CRAIGMAINPHASE", play.Phase);
-            play.Run("click " + AnswerButton(Play.Answer));
+            play.Run("click " + Play.AnswerButton(Play.Answer));
             play.ToPhase("GAMEWIN");
         }
 
@@ -266,7 +261,7 @@ namespace Tests
             for (int i = 1; i < 25; i++) play.Run("click " + FlagButton(Play.Selected), "wait 0.2");
             Assert.Equal(("CRAIGPAUSE", 25), (play.Phase, Play.Player.ConqueredCountries.Count));
             Assert.False(Play.Find("FlagMultiButtons_Blitz").activeInHierarchy);
-            string resumed = play.Run("wait 3") + Click(play, Selectable[0]);
+            string resumed = play.Run("wait 3") + Click(play, Play.Selectable[0]);
             Assert.Equal("CRAIGMAINPHASE", play.Phase);
             Assert.Contains("<" + Play.Selected + ">", resumed);
 
@@ -283,7 +278,7 @@ namespace Tests
             ConquerFirst(play);
             Assert.DoesNotContain("AskTheArmyButton", play.Screen);
             Play.Player.Intel = 0;
-            Click(play, Selectable[0]);
+            Click(play, Play.Selectable[0]);
             play.ToPhase("ANSWERCOUNTRY");
             play.Run("click BackButton", "wait 0.5");
             Assert.Contains("TutTitle: Ask the Army", play.Screen);
@@ -291,12 +286,12 @@ namespace Tests
             play.ToPhase("ASKARMY");
             play.Run("wait 0.5");
 
-            string country = Selectable[1];
+            string country = Play.Selectable[1];
             string question = Click(play, country);
             Assert.Equal(("ASKARMYQUESTION", country), (play.Phase, Play.Selected));
             Assert.Contains("These are the suggestions", question);
             Assert.Equal(4, "ABCD".Select(c => Label("AnswerButton" + c)).Distinct().Count());
-            play.Run("click " + AnswerButton(country));
+            play.Run("click " + Play.AnswerButton(country));
             Assert.Contains(country, Play.Player.ConqueredCountries);
             Assert.Equal("ASKARMYCORRECT", play.Phase);
             play.ToPhase("NEXTCOUNTRY");
@@ -309,7 +304,7 @@ namespace Tests
             using var play = Started(2, "Europe", Play.Unlocked("ACH_CAPITALS1"), "Capitals");
             Play.Player.Intel = 0;
             ConquerFirst(play);
-            string hinted = Selectable[0];
+            string hinted = Play.Selectable[0];
             Click(play, hinted);
             play.ToPhase("ANSWERCOUNTRY");
             play.Run("type " + Play.Answer.Substring(0, 2), "click BackButton", "wait 0.5", "click CloseTutorial");
@@ -321,12 +316,12 @@ namespace Tests
             Assert.Equal("ASKARMY", play.Phase);
             Assert.True(Play.Find("CantConquerThis_AskArmy").activeSelf);
 
-            string country = Selectable.First(c => c != hinted);
+            string country = Play.Selectable.First(c => c != hinted);
             Click(play, country);
             Assert.Equal("ASKARMYQUESTION", play.Phase);
             Assert.Equal(Play.Answer, Play.Loop.GetCapitalFromCountryName(country));
             Assert.Contains(Play.Answer, "ABCD".Select(c => Label("AnswerButton" + c)));
-            play.Run("click " + AnswerButton(Play.Answer, false));
+            play.Run("click " + Play.AnswerButton(Play.Answer, false));
             Assert.Equal(3, Play.Player.Armies);
             play.ToPhase("NEXTCOUNTRY");
             Assert.DoesNotContain(country, Play.Player.ConqueredCountries);
@@ -336,7 +331,7 @@ namespace Tests
             play.ToPhase("ASKARMY");
             play.Run("wait 0.5");
             Click(play, country);
-            play.Run("click " + AnswerButton(Play.Answer, false));
+            play.Run("click " + Play.AnswerButton(Play.Answer, false));
             play.ToPhase("GAMELOSE");
             Assert.Equal((0, true), (Play.Player.Armies, Play.Player.GameOver));
         }

@@ -13,13 +13,11 @@ namespace Tests
     public class DinoMissionTests
     {
         static Player P => Play.Player;
-        static List<string> Selectable => Play.Field<List<string>>(Play.Loop, "SelectableCountries");
         static Question Question => Play.Field<Question>(Play.Loop, "CurrentQuestion");
         static bool Tutorial => Play.Loop.GetComponentInChildren<TutorialManager>().GetComponent<Canvas>().enabled;
         static Button Answer(char c) => Play.Find("AnswerButton" + c).GetComponent<Button>();
-        static string Label(char c) => Play.Find("AnswerButton" + c).GetComponent<TextMeshProUGUI>().text;
-        static char Right => "ABCD".First(c => Label(c) == Question.CorrectAnswer);
-        static char Wrong => "ABCD".First(c => Label(c) != Question.CorrectAnswer && Answer(c).interactable);
+        static string Right => Play.AnswerButton(Question.CorrectAnswer);
+        static string Wrong => Play.AnswerButton(Question.CorrectAnswer, false);
         static float Distance(string a, string b) => (WMSK.instance.GetCountry(a).center - WMSK.instance.GetCountry(b).center).magnitude;
 
         /// <summary>Advances dialogue and closes tutorials until one of the phases; returns the lines shown on the way.</summary>
@@ -89,19 +87,19 @@ namespace Tests
             P.EnemyReturnCountdown = 0;
             P.EnemyCountriesToLose = 20;
             var shown = new List<string>();
-            for (int i = 0; i < 3 && P.EnemyCountries.Count == 0; i++) shown.AddRange(Conquer(play, Selectable[0]));
+            for (int i = 0; i < 3 && P.EnemyCountries.Count == 0; i++) shown.AddRange(Conquer(play, Play.Selectable[0]));
             Said(shown, DialogueLines.EnemyAppearA);
             string first = Assert.Single(P.EnemyCountries);
             Assert.Contains("EnemyWarningText: 19 dino victories until we're overrun", play.Screen);
             Assert.Matches("Map (dino|contested): ", play.Screen);
 
-            for (int i = 0; i < 30 && P.EnemyCountries.Count < 2; i++) Conquer(play, Selectable.First(c => !P.EnemyCountries.Contains(c)));
+            for (int i = 0; i < 30 && P.EnemyCountries.Count < 2; i++) Conquer(play, Play.Selectable.First(c => !P.EnemyCountries.Contains(c)));
             Assert.Contains(P.EnemyCountries[1], WMSK.instance.GetCountry(first).regions[0].neighbours.Select(r => r.entity.name));
 
             string target;
-            while ((target = P.EnemyCountries.FirstOrDefault(Selectable.Contains)) == null)
+            while ((target = P.EnemyCountries.FirstOrDefault(Play.Selectable.Contains)) == null)
             {
-                Conquer(play, Selectable.Where(c => !P.EnemyCountries.Contains(c)).OrderBy(c => P.EnemyCountries.Min(e => Distance(c, e))).First());
+                Conquer(play, Play.Selectable.Where(c => !P.EnemyCountries.Contains(c)).OrderBy(c => P.EnemyCountries.Min(e => Distance(c, e))).First());
             }
             Pick(play, target);
             Said(Advance(play, "ANSWERCOUNTRY"), DialogueLines.EnemyTaunt);
@@ -109,9 +107,9 @@ namespace Tests
             Assert.Contains(Question.QuestionText, Advance(play, "ENEMYFIGHT"));
             Assert.Equal(target, Question.Country);
             Assert.Contains("[UseIntelOnEnemyButton] Use Intel", play.Screen);
-            Assert.Contains("[AnswerButton" + Right + "] " + Question.CorrectAnswer, play.Screen);
+            Assert.Contains("[" + Right + "] " + Question.CorrectAnswer, play.Screen);
 
-            play.Run("click AnswerButton" + Right);
+            play.Run("click " + Right);
             Said(Advance(play, "NEXTCOUNTRY"), DialogueLines.EnemyFightSuccessB);
             Assert.Contains(target, P.ConqueredCountries);
             Assert.DoesNotContain(target, P.EnemyCountries.Concat(P.HalfEnemyCountries));
@@ -122,17 +120,17 @@ namespace Tests
         public void AWrongEnemyAnswerFreesTheCountryASecondConquersItAnywayAndIntelHidesTwoWrongAnswers()
         {
             using var play = Game(6, "Africa", "NoDino");
-            string first = Selectable[0], second = Selectable[1];
+            string first = Play.Selectable[0], second = Play.Selectable[1];
             P.EnemyCountries.AddRange(new[] { first, second });
 
             Pick(play, first);
             Advance(play, "ANSWERCOUNTRY");
             play.Type(first);
             Advance(play, "ENEMYFIGHT");
-            play.Run("click AnswerButton" + Wrong);
+            play.Run("click " + Wrong);
             Said(Advance(play, "NEXTCOUNTRY"), DialogueLines.EnemyFightFailure);
             Assert.Equal(4, P.Armies);
-            Assert.Contains(first, Selectable);
+            Assert.Contains(first, Play.Selectable);
             Assert.Contains("Map contested: ", play.Screen);
             Assert.Contains(first, P.HalfEnemyCountries);
             Assert.DoesNotContain(first, P.ConqueredCountries);
@@ -140,7 +138,7 @@ namespace Tests
             Pick(play, first);
             Said(Advance(play, "ENEMYFIGHT"), DialogueLines.EnemyQuestionRevisit);
             Assert.Equal(1, "ABCD".Count(c => !Answer(c).interactable));
-            play.Run("click AnswerButton" + Wrong);
+            play.Run("click " + Wrong);
             Said(Advance(play, "NEXTCOUNTRY"), DialogueLines.EnemyOverFailure);
             Assert.Equal(3, P.Armies);
             Assert.Contains(first, P.ConqueredCountries);
@@ -155,8 +153,8 @@ namespace Tests
             Assert.Contains("IntelHUD: 4", play.Screen);
             Assert.Contains("[UseIntelOnEnemyButton] Use Intel (not interactable)", play.Screen);
             Assert.Equal(2, "ABCD".Count(c => !Answer(c).interactable));
-            Assert.True(Answer(Right).interactable);
-            play.Run("click AnswerButton" + Right);
+            Assert.True(Play.Find(Right).GetComponent<Button>().interactable);
+            play.Run("click " + Right);
             Advance(play, "NEXTCOUNTRY");
             Assert.Contains(second, P.ConqueredCountries);
         }
@@ -171,7 +169,7 @@ namespace Tests
                 P.EnemyReturnCountdown = 0;
                 P.EnemyCountriesToLose = 1;
                 P.Armies = armies;
-                var shown = Conquer(play, Selectable[0], "GAMELOSE", "NEXTCOUNTRY");
+                var shown = Conquer(play, Play.Selectable[0], "GAMELOSE", "NEXTCOUNTRY");
                 Said(shown, DialogueLines.Overrun);
                 Assert.Equal(armies - 5, P.Armies);
                 if (armies == 5)
@@ -198,9 +196,9 @@ namespace Tests
                 using var play = noDino ? Game(2, "Europe", "NoDino") : Game(2, "Europe");
                 P.EnemyChanceModifier = 1f;
                 P.EnemyReturnCountdown = 2;
-                Conquer(play, Selectable[0]);
+                Conquer(play, Play.Selectable[0]);
                 Assert.Empty(P.EnemyCountries);
-                for (int i = 0; i < (noDino ? 6 : 1); i++) Conquer(play, Selectable[0]);
+                for (int i = 0; i < (noDino ? 6 : 1); i++) Conquer(play, Play.Selectable[0]);
                 Assert.Equal(noDino ? 0 : 1, P.EnemyCountries.Count);
                 Assert.Equal(noDino, P.EnemyChanceModifier < 0);
             }
@@ -211,7 +209,7 @@ namespace Tests
         {
             using var play = Game(4, "Africa", "NoDino");
             var shown = new List<string>();
-            while (play.Phase != "REVOLTANSWER") shown = Conquer(play, Selectable[0], "NEXTCOUNTRY", "REVOLTANSWER");
+            while (play.Phase != "REVOLTANSWER") shown = Conquer(play, Play.Selectable[0], "NEXTCOUNTRY", "REVOLTANSWER");
             Said(shown, DialogueLines.Revolt);
             string revolt = Play.Selected;
             Assert.Contains(revolt, P.ConqueredCountries);
@@ -225,7 +223,7 @@ namespace Tests
             Assert.Equal((6, score, 5), (P.Intel, P.Score, P.Armies));
             Assert.Equal(new[] { revolt }, P.RevoltedCountries);
 
-            while (play.Phase != "REVOLTANSWER") Conquer(play, Selectable[0], "NEXTCOUNTRY", "REVOLTANSWER");
+            while (play.Phase != "REVOLTANSWER") Conquer(play, Play.Selectable[0], "NEXTCOUNTRY", "REVOLTANSWER");
             Assert.NotEqual(revolt, Play.Selected);
             play.Type(new string('q', Play.Answer.Length));
             Said(Advance(play, "NEXTCOUNTRY"), DialogueLines.RevoltFailure);
@@ -243,7 +241,7 @@ namespace Tests
             while (play.Phase != "REVOLTANSWER")
             {
                 P.RevoltedCountries = P.ConqueredCountries.Where(c => c != spared).ToList();
-                Conquer(play, Selectable[0], "NEXTCOUNTRY", "REVOLTANSWER");
+                Conquer(play, Play.Selectable[0], "NEXTCOUNTRY", "REVOLTANSWER");
             }
             Assert.Equal(spared, Play.Selected);
 
@@ -260,7 +258,7 @@ namespace Tests
         {
             using var play = Game(5, "World", "NoDino");
             var shown = new List<string>();
-            while (play.Phase != "MISSIONSELECT") shown.AddRange(Conquer(play, Selectable[0], "NEXTCOUNTRY", "MISSIONSELECT"));
+            while (play.Phase != "MISSIONSELECT") shown.AddRange(Conquer(play, Play.Selectable[0], "NEXTCOUNTRY", "MISSIONSELECT"));
             Assert.Equal(9, P.ConqueredCountries.Count);
             Said(shown, DialogueLines.MissionFirst);
             Said(shown, DialogueLines.MissionSelect);
@@ -296,7 +294,7 @@ namespace Tests
         {
             using var play = Game(5, "World", "NoDino");
             var rewards = new[] { ("Superweapon", 1), ("Armies", 5), ("Intel", 5), ("Upgrades", 3) };
-            var targets = Selectable.Take(4).ToList();
+            var targets = Play.Selectable.Take(4).ToList();
             for (int i = 0; i < 4; i++) P.CurrentMissions.Add(new Mission { Title = "M" + i, Reward = rewards[i].Item1, RewardNumber = rewards[i].Item2, CountryList = { targets[i] } });
 
             for (int i = 0; i < 4; i++)
@@ -317,10 +315,10 @@ namespace Tests
         public void TheMissionPanelScrollsBetweenTwoMissionsAndLocatesEachUnconqueredCountryInTurn()
         {
             using var play = Game(5, "World", "NoDino");
-            var far = WMSK.instance.countries.Select(c => c.name).Where(c => !Selectable.Contains(c) && !P.ConqueredCountries.Contains(c)).Take(3).ToList();
+            var far = WMSK.instance.countries.Select(c => c.name).Where(c => !Play.Selectable.Contains(c) && !P.ConqueredCountries.Contains(c)).Take(3).ToList();
             P.CurrentMissions.Add(new Mission { Title = "First", Reward = "Intel", RewardNumber = 5, CountryList = { P.ConqueredCountries[0], far[0], far[1] } });
             P.CurrentMissions.Add(new Mission { Title = "Second", Reward = "Armies", RewardNumber = 5, CountryList = { far[2] } });
-            Conquer(play, Selectable[0]);
+            Conquer(play, Play.Selectable[0]);
             Assert.Contains("MissionNumber: 1/2", play.Screen);
             Assert.Contains("MissionProgressCount: 1/3", play.Screen);
             Assert.Contains("[MissionLeftArrow] < (not interactable)", play.Screen);
@@ -352,12 +350,12 @@ namespace Tests
         {
             using var play = Game(7, "Africa", "NoDino");
             P.Superweapons = 1;
-            Conquer(play, Selectable[0]);
+            Conquer(play, Play.Selectable[0]);
             play.Run("click SuperWeaponButton");
             Said(Advance(play, "SUPERWEAPONAIM"), DialogueLines.SuperWeaponAim);
-            Assert.Equal(WMSK.instance.countries.Length - P.ConqueredCountries.Count, Selectable.Count);
+            Assert.Equal(WMSK.instance.countries.Length - P.ConqueredCountries.Count, Play.Selectable.Count);
 
-            string target = Selectable.OrderByDescending(c => Blast(c).Count).First();
+            string target = Play.Selectable.OrderByDescending(c => Blast(c).Count).First();
             var blast = Blast(target);
             int conquered = P.ConqueredCountries.Count;
             Pick(play, target);
@@ -374,8 +372,8 @@ namespace Tests
         {
             using var play = Game(7, "Africa", "NoDino");
             P.Superweapons = 2;
-            Conquer(play, Selectable[0]);
-            string target = Selectable[0];
+            Conquer(play, Play.Selectable[0]);
+            string target = Play.Selectable[0];
             var blast = Blast(target);
             P.EnemyCountries.AddRange(blast.Take(2));
             P.HalfEnemyCountries.Add(blast[0]);

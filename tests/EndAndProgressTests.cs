@@ -107,7 +107,7 @@ namespace Tests
                 play.Type(Play.Answer);
                 play.ToPhase("TRIVIAANSWER");
                 string answer = Play.Field<Question>(Play.Loop, "CurrentQuestion").CorrectAnswer;
-                play.Run("click " + "ABCD".Select(c => "AnswerButton" + c).First(b => Play.Find(b).GetComponent<TMPro.TextMeshProUGUI>().text == answer));
+                play.Run("click " + Play.AnswerButton(answer));
                 play.ToPhase("NEXTCOUNTRY");
                 play.Run("wait 0.5");
                 data = play.Data + "-kept";
