@@ -66,8 +66,6 @@ namespace UnityEngine
             Engine.ActiveChanged(this, before);
         }
 
-        public bool CompareTag(string other) => tag == other;
-
         public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
         public Component AddComponent(Type type) => Engine.AddComponent(this, type);
 
@@ -116,7 +114,6 @@ namespace UnityEngine
         public override string name { get => gameObject.name; set => gameObject.name = value; }
         public string tag { get => gameObject.tag; set => gameObject.tag = value; }
 
-        public bool CompareTag(string other) => gameObject.CompareTag(other);
         public T GetComponent<T>() => gameObject.GetComponent<T>();
         public Component GetComponent(Type type) => gameObject.GetComponent(type);
         public T[] GetComponents<T>() => gameObject.GetComponents<T>();

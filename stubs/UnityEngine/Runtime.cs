@@ -72,7 +72,6 @@ namespace UnityEngine
         static float scale = 1f;
 
         public static float deltaTime => Step * scale;
-        public static float unscaledDeltaTime => Step;
         public static float time { get; private set; }
         public static float unscaledTime { get; private set; }
         public static int frameCount { get; private set; }
@@ -90,10 +89,8 @@ namespace UnityEngine
 
     public enum KeyCode
     {
-        None, Backspace, Tab, Return, Escape, Space, Delete, KeypadEnter, UpArrow, DownArrow, RightArrow, LeftArrow,
-        A, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
-        Alpha0, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
-        LeftShift, RightShift, Mouse0, Mouse1,
+        None, Backspace, Return, Escape, Space, KeypadEnter, UpArrow, DownArrow, RightArrow, LeftArrow,
+        A, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z, Mouse0,
     }
 
     /// <summary>What is held, pressed and released this frame is set by the host with Press.</summary>
@@ -106,12 +103,9 @@ namespace UnityEngine
         public static string inputString { get; private set; } = string.Empty;
         public static Vector3 mousePosition { get; set; }
         public static bool anyKey => held.Count > 0;
-        public static bool anyKeyDown => down.Count > 0;
 
         public static bool GetKey(KeyCode key) => held.Contains(key);
         public static bool GetKeyDown(KeyCode key) => down.Contains(key);
-        public static bool GetKeyUp(KeyCode key) => up.Contains(key);
-        public static bool GetMouseButton(int button) => held.Contains(KeyCode.Mouse0 + button);
         public static bool GetMouseButtonDown(int button) => down.Contains(KeyCode.Mouse0 + button);
         public static bool GetMouseButtonUp(int button) => up.Contains(KeyCode.Mouse0 + button);
 

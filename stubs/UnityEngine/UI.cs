@@ -16,7 +16,6 @@ namespace UnityEngine.Events
     {
         readonly List<UnityAction> listeners = new List<UnityAction>();
         public void AddListener(UnityAction call) => listeners.Add(call);
-        public void RemoveAllListeners() => listeners.Clear();
         public void Invoke() { foreach (var l in listeners.ToList()) l(); }
     }
 
@@ -71,13 +70,13 @@ namespace UnityEngine.UI
 
     public struct ColorBlock
     {
-        public Color normalColor, disabledColor;
+        public Color disabledColor;
     }
 
     public class Selectable : MonoBehaviour
     {
         public bool interactable = true;
-        public ColorBlock colors = new ColorBlock { normalColor = Color.white, disabledColor = Color.grey };
+        public ColorBlock colors = new ColorBlock { disabledColor = Color.grey };
 
         public bool IsInteractable() => interactable && isActiveAndEnabled;
     }
