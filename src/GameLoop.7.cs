@@ -273,11 +273,11 @@ public partial class GameLoop : MonoBehaviour {
         }
         return "no capital found";
     }
-    //  The naming hint for a country, from the Notes column of the capitals table
+    //  The naming hint for the answer asked of a country: its capital's in capital mode, its own otherwise
     private string GetCountryNotes (string country) {
         for (int i = 0; i < Capitals.Count(); i++) {
             if (Capitals[i]["Country"].ToString() == country) {
-                return Capitals[i]["Notes"].ToString();
+                return Capitals[i][Player.CapitalMode ? "CapitalNotes" : "CountryNotes"].ToString();
             }
         }
         return string.Empty;

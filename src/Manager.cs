@@ -23,10 +23,10 @@ public class Manager : MonoBehaviour
     public GameObject MouseoverBox;
     public GameObject MouseoverText;
 
-    public int SilverMedalScore = 15000;
-    public int GoldMedalScore = 25000;
-    public int SilverMedalScoreContinent = 3000;
-    public int GoldMedalScoreContinent = 5000;
+    public int SilverMedalScore = 30000;
+    public int GoldMedalScore = 38000;
+    public int SilverMedalScoreContinent = 7000;
+    public int GoldMedalScoreContinent = 8500;
 
     [SerializeField] GameObject MainPanel;
     [SerializeField] GameObject NewGamePanel;

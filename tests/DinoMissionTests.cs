@@ -271,6 +271,7 @@ namespace Tests
             Assert.Equal(2, others.Distinct().Count());
             Assert.All(others, r => Assert.Contains(r, new[] { ("Armies", 5), ("Intel", 5), ("Upgrades", 3) }));
             for (int i = 0; i < 3; i++) Assert.Contains("[MissionButton" + (i + 1) + "] " + offered[i].Title, play.Screen);
+            Assert.Contains("RewardIcon1: <SuperWepIcon>", play.Screen);
             Assert.Contains("[MissionConfirmButton] Confirm (not interactable)", play.Screen);
 
             play.Run("click MissionButton2", "click MissionConfirmButton");
@@ -283,6 +284,7 @@ namespace Tests
             Assert.Contains("MissionPanelText: " + mission.Title, screen);
             Assert.Contains("MissionProgressCount: " + (mission.CountryList.Count - left.Count) + "/" + mission.CountryList.Count, screen);
             Assert.Contains("RewardCount: +" + mission.RewardNumber, screen);
+            Assert.Contains("MissionIcon: <" + mission.IconFilepath.Substring(6) + ">", screen);
 
             play.Run("click MissionLocateNextButton");
             Assert.Equal(WMSK.instance.GetCountry(left[0]).center, WMSK.instance.viewCenter);

@@ -31,15 +31,15 @@ namespace Tests
             Assert.Contains("trigger AchieveAppear", Play.Find("AchievementNotification").GetComponent<Animator>().History);
             Assert.Contains("AchievementTitle: Continental", play.Screen);
             var medal = Assert.Single(Manager.PlayerProgress.MedalProgress);
-            Assert.Equal(("MED_COUNTRY2", "Europe", 1), (medal.ID, medal.Continent, medal.Count));
+            Assert.Equal(("MED_COUNTRY1", "Europe", 1), (medal.ID, medal.Continent, medal.Count));
             Progress saved = null;
             SaveLoad.LoadProgress(ref saved);
-            Assert.Equal((3100, "MED_COUNTRY2"), (saved.CountryHighscore, saved.MedalProgress.Single().ID));
+            Assert.Equal((3100, "MED_COUNTRY1"), (saved.CountryHighscore, saved.MedalProgress.Single().ID));
 
             play.Run("click ContinueGameOverButton");
             Assert.Contains("ScoreText: Reparations: 3100 billion", play.Screen);
             Assert.Contains("NewHighscoreText: New high score!", play.Screen);
-            Assert.Equal("MED_COUNTRY2", Play.Find("NewMedalsPanel").transform.GetChild(0).name);
+            Assert.Equal("MED_COUNTRY1", Play.Find("NewMedalsPanel").transform.GetChild(0).name);
         }
 
         [Fact]
@@ -81,11 +81,11 @@ namespace Tests
             play.Start("World", "Capitals", "UpsideDown", "Hardcore");
             play.ToPhase("FIRSTCOUNTRY");
             AllButTheSelected();
-            Play.Player.Score = 21900;
+            Play.Player.Score = 34900;
             play.Type(Play.Answer);
             play.ToPhase("GAMEWIN");
 
-            Assert.Equal(25000, Play.Player.Score);
+            Assert.Equal(38000, Play.Player.Score);
             Assert.Equal(new[] { "ACH_WIN1", "ACH_CAPITALS2", "ACH_DOWNUNDER2", "ACH_WIN2" }, SteamUserStats.AchievementsSet);
             Assert.Equal(new[] { "MED_CAPITAL3", "MED_DOWNUNDER", "MED_HARDCORE" }, Manager.PlayerProgress.MedalProgress.Select(m => m.ID + (m.Continent == "World" ? "" : m.Continent)));
             Assert.Equal((90000, 0), (Manager.PlayerProgress.CapitalHighscore, Manager.PlayerProgress.CountryHighscore));

@@ -132,6 +132,19 @@ namespace Tests
             Assert.Equal(new[] { "Niger" }, Play.Player.ConqueredCountries);
         }
 
+        [Theory]
+        [InlineData(10, true, "Yemen", "Typed without the apostrophe")]
+        [InlineData(17, false, "United Arab Emirates", "Full name")]
+        public void TheNamingNoteIsTheOneForTheAnswerOfTheMode(int seed, bool capitals, string country, string note)
+        {
+            using var play = new Play(seed, Play.DataWith(Play.Unlocked("ACH_CAPITALS1")));
+            play.Start("West-Central Asia", capitals ? new[] { "Capitals" } : new string[0]);
+            play.ToPhase("FIRSTCOUNTRY");
+            play.Run("wait 0.1");
+            Assert.Equal(country, Play.Selected);
+            Assert.Contains("CountryNotesText: " + note + "\n", play.Screen);
+        }
+
         [Fact]
         public void HardcoreTypingIsFreeAndKeepsLockedLettersInPlace()
         {
@@ -369,6 +382,7 @@ namespace Tests
                 var screen = play.Run("wait 3", "show");
                 Assert.Contains(phase == "FLAGANSWER" ? "FlagDisplay: <" + asked + ">" : "What is the capital of " + asked + "?", screen);
                 Assert.Contains(Current.CorrectAnswer, screen);
+                Assert.Contains(phase == "FLAGANSWER" ? "QuestionRewardIcon: <IntelIcon>" : "QuestionRewardIcon: <ArmyIcon>", screen);
 
                 play.Run("click " + AnswerButton(right));
                 int gain = right ? 1 : 0;
