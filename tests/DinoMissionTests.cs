@@ -284,7 +284,7 @@ namespace Tests
             Assert.Contains("MissionPanelText: " + mission.Title, screen);
             Assert.Contains("MissionProgressCount: " + (mission.CountryList.Count - left.Count) + "/" + mission.CountryList.Count, screen);
             Assert.Contains("RewardCount: +" + mission.RewardNumber, screen);
-            Assert.Contains("MissionIcon: <" + mission.IconFilepath.Substring(6) + ">", screen);
+            Assert.Contains("MissionIcon: <" + System.IO.Path.GetFileName(mission.IconFilepath) + ">", screen);
 
             play.Run("click MissionLocateNextButton");
             Assert.Equal(WMSK.instance.GetCountry(left[0]).center, WMSK.instance.viewCenter);
