@@ -181,7 +181,7 @@ public class AudioManager : MonoBehaviour
     {
         Sound s = Array.Find(sounds, sound => sound.name == CurrentMusicTrack);
 
-        if (s != null && s.source.isPlaying)
+        if (s != null && s.source != null && s.source.isPlaying)
         {
             return true;
         }

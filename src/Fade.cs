@@ -22,7 +22,7 @@ public class Fade : MonoBehaviour
 
     public void FadeOut(float duration, bool ignoreTimeScale = false)
     {
-        black.color = Color.clear;
+        black.color = Color.black;
         black.canvasRenderer.SetAlpha(0f);
         black.CrossFadeAlpha(1f, duration, ignoreTimeScale);
     }

@@ -411,9 +411,9 @@ public partial class GameLoop : MonoBehaviour {
                         deactivatedButtons++;
                     }
                 }
-                // Since the second test alone fires at three, intel is switched off whenever three
-                // or more flag answer buttons are already disabled.
-                if ((Player.Hardcore && (deactivatedButtons >= 5)) || deactivatedButtons >= 3) {
+                // Hardcore shows six flags, so its five wrong ones are all disabled at five; otherwise
+                // the three wrong ones of four are all disabled at three.
+                if ((Player.Hardcore && (deactivatedButtons >= 5)) || (!Player.Hardcore && deactivatedButtons >= 3)) {
                     IntelButton.GetComponent<Button>().interactable = false;
                 }
             } else {

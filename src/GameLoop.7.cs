@@ -174,6 +174,10 @@ public partial class GameLoop : MonoBehaviour {
             }
             availCountries.Add(currentMission.CountryList[i]);
         }
+        // A completed mission that is not yet removed has nothing left to locate.
+        if (availCountries.Count() == 0) {
+            return;
+        }
         // Wraps to the start. It also covers the list shrinking as countries are conquered between
         // clicks.
         if (MissionFindCountryIndex >= availCountries.Count()) {

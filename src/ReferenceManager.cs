@@ -200,7 +200,8 @@ using UnityEngine.UI;
         }
 
         /// <summary>
-        /// Destroys all items and rebuilds them in sorted order. In capital mode the stored list is
+        /// Destroys all items and rebuilds them in sorted order. A null list in loaded progress is
+        /// created here, as in AddReferenceCountry. In capital mode the stored list is
         /// reordered by capital name and mapped back to country names, so each capital must map
         /// back to a single country.
         /// </summary>
@@ -215,6 +216,11 @@ using UnityEngine.UI;
 
             if (GameLoop.Instance.Player.CapitalMode)
             {
+                if (Manager.PlayerProgress.DiscoveredCapitalCountries == null)
+                {
+                    Manager.PlayerProgress.DiscoveredCapitalCountries = new List<string>();
+                }
+
                 List<string> alphabeticalCapitals = new List<string>();
 
                 foreach (var country in Manager.PlayerProgress.DiscoveredCapitalCountries)
@@ -233,6 +239,11 @@ using UnityEngine.UI;
             }
             else
             {
+                if (Manager.PlayerProgress.DiscoveredCountries == null)
+                {
+                    Manager.PlayerProgress.DiscoveredCountries = new List<string>();
+                }
+
                 // Pre-sorting the stored list makes RefreshView append in order, so the insertion
                 // loop seldom moves anything.
                 Manager.PlayerProgress.DiscoveredCountries.Sort();

@@ -72,9 +72,14 @@ using UnityEngine;
             // File.Create replaces any existing save.
             FileStream file = File.Create(Application.persistentDataPath + "/saveData.gd");
 
-            bf.Serialize(new BufferedStream(file), player);
-
-            file.Close();
+            try
+            {
+                bf.Serialize(new BufferedStream(file), player);
+            }
+            finally
+            {
+                file.Close();
+            }
         }
 
         // Load the player instance of Player defined in Manager.cs
@@ -86,9 +91,14 @@ using UnityEngine;
             bf.Binder = new SaveDataBinder();
             FileStream file = File.Open(Application.persistentDataPath + "/saveData.gd", FileMode.Open);
             // Replaces the caller's reference with the deserialized object.
-            player = (Player)bf.Deserialize(file);
-
-            file.Close();
+            try
+            {
+                player = (Player)bf.Deserialize(file);
+            }
+            finally
+            {
+                file.Close();
+            }
         }
 
         // Returns true if player progress exists
@@ -108,9 +118,14 @@ using UnityEngine;
             BinaryFormatter bf = new BinaryFormatter();
             FileStream file = File.Create(Application.persistentDataPath + "/progressData.gd");
 
-            bf.Serialize(new BufferedStream(file), progress);
-
-            file.Close();
+            try
+            {
+                bf.Serialize(new BufferedStream(file), progress);
+            }
+            finally
+            {
+                file.Close();
+            }
         }
 
         // Load the player instance of progress
@@ -120,8 +135,13 @@ using UnityEngine;
             BinaryFormatter bf = new BinaryFormatter();
             bf.Binder = new SaveDataBinder();
             FileStream file = File.Open(Application.persistentDataPath + "/progressData.gd", FileMode.Open);
-            progress = (Progress)bf.Deserialize(file);
-
-            file.Close();
+            try
+            {
+                progress = (Progress)bf.Deserialize(file);
+            }
+            finally
+            {
+                file.Close();
+            }
         } 
     }

@@ -40,11 +40,11 @@ public class WarpingText : MonoBehaviour
         // scale.
         TMPComponant.CrossFadeColor(new Color(1, 1, 1, 0), Duration/4, false, true);
 
-        // Lerp clamps time to 1, so the warp reaches its full scale of 30 after Duration seconds
-        // and holds there.
+        // time runs from 0 to 1 over Duration seconds, so the warp reaches its full scale of 30
+        // as the object is destroyed.
         Text.CurveScale = Mathf.Lerp(0, 30, time);
 
-        if(time >= Duration)
+        if(time >= 1)
         {
             Destroy(gameObject);
         }

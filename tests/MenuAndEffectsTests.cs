@@ -78,6 +78,16 @@ namespace Tests
                 play.Run("click Europe Header");
                 Assert.Equal(labels.Length, Items("EuropePanel").Split(',').Length);
             }
+
+            // Loaded progress may hold no discovered list: the view starts empty.
+            progress.DiscoveredCountries = progress.DiscoveredCapitalCountries = null;
+            foreach (var capitals in new[] { false, true })
+            {
+                using var play = new Play(seed: 2, data: Play.DataWith(progress));
+                play.Start("Europe", capitals ? new[] { "Capitals" } : new string[0]);
+                play.ToPhase("FIRSTCOUNTRY");
+                Assert.Equal("", Items("EuropePanel"));
+            }
         }
 
         [Fact]
@@ -109,18 +119,24 @@ namespace Tests
         {
             using var play = new Play();
             var audio = AudioManager.instance;
-            var tracks = Enumerable.Range(0, 3).Select(_ => { audio.PlayRandomGameMusic(); return audio.CurrentMusicTrack; }).ToList();
-            Assert.Equal(new[] { "M_Campaign", "M_Conquest", "M_WarMarch" }, tracks.OrderBy(t => t));
-            var music = audio.GetComponents<AudioSource>().Single(a => a.clip?.name == tracks[2]);
+            audio.PlayRandomGameMusic();
+            var tracks = new[] { audio.CurrentMusicTrack }.ToList();
+            var music = audio.GetComponents<AudioSource>().Single(a => a.clip?.name == tracks[0]);
             Assert.True(music.isPlaying);
 
-            audio.StartCoroutine(audio.FadeOut(tracks[2], 2f));
+            audio.StartCoroutine(audio.FadeOut(tracks[0], 2f));
             audio.PlayRandomGameMusic();
+            Assert.False(audio.GameMusicPlaying());
             play.Run("wait 1");
-            Assert.Equal(tracks[2], music.clip.name);
+            Assert.Equal(tracks[0], music.clip.name);
             Assert.InRange(music.volume, 0.45f, 0.55f);
             play.Run("wait 1.1");
             Assert.Equal((audio.CurrentMusicTrack, 1f, true), (music.clip.name, music.volume, music.isPlaying));
+            Assert.True(audio.GameMusicPlaying());
+            tracks.Add(audio.CurrentMusicTrack);
+            audio.PlayRandomGameMusic();
+            tracks.Add(audio.CurrentMusicTrack);
+            Assert.Equal(new[] { "M_Campaign", "M_Conquest", "M_WarMarch" }, tracks.OrderBy(t => t));
         }
 
         [Fact]
@@ -204,8 +220,8 @@ namespace Tests
             Assert.Equal("B", typed.text);
             typed.gameObject.SetActive(false);
             Assert.Equal("Bye there", typed.text);
+            Assert.InRange(warped.GetComponent<TMPro.Examples.WarpTextExample>().CurveScale, 19f, 20f);
             play.Run("wait 1");
-            Assert.Equal(30f, warped.GetComponent<TMPro.Examples.WarpTextExample>().CurveScale);
             Assert.InRange(faded.color.a, 0.01f, 0.9f);
             play.Run("wait 1.2");
             Assert.True(fading == null);
@@ -232,7 +248,7 @@ namespace Tests
             Assert.False(blast == null);
             Assert.Equal(1f, piece.color.a);
             Assert.NotEqual(new Vector3(1, 0, 0), piece.transform.localPosition);
-            Assert.Equal(Color.clear, black.color);
+            Assert.Equal(Color.black, black.color);
             Assert.InRange(black.canvasRenderer.GetAlpha(), 0.35f, 0.45f);
             play.Run("wait 0.2");
             Assert.True(blast == null);
