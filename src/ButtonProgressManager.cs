@@ -23,7 +23,7 @@ public class ButtonProgressManager : MonoBehaviour
             {
                 // Fill shows conquests made toward the blitz: required 5 with countdown 2 gives
                 // (5-2)/5 = 0.6. The upgrade button keeps its fill while disabled.
-                ButtonImage.fillAmount = ((float)global::GameLoop.Instance.Player.ConquestsRequiredForCraig - (float)global::GameLoop.Instance.Player.CraigCountdown) / global::GameLoop.Instance.Player.ConquestsRequiredForCraig;
+                ButtonImage.fillAmount = ((float)GameLoop.Instance.Player.ConquestsRequiredForCraig - GameLoop.Instance.Player.CraigCountdown) / GameLoop.Instance.Player.ConquestsRequiredForCraig;
             }
         }
         else

@@ -449,7 +449,7 @@ public partial class GameLoop : MonoBehaviour
                     // break loop here and if no new options are aviailable. 
                     if (remaining.Count() < 1) { break; }
                     enemyIndex = map.GetCountryIndex(remaining[UnityEngine.Random.Range(0,remaining.Count())]);
-                    enemyList.Add(map.countries[(enemyIndex)].name);
+                    enemyList.Add(map.countries[enemyIndex].name);
                 }
                               
 
@@ -683,7 +683,7 @@ public partial class GameLoop : MonoBehaviour
                             // After the loop this holds the last newly conquered country in
                             // grantedStates. That is the clicked one when it was not already held.
                             LastConqueredIndex = countryIndex;
-                            ScoreGain(this.ConquerScore);
+                            ScoreGain(ConquerScore);
                             CheckConquerAchievements();
                             ReferenceManager.Instance.AddReferenceCountry(country);
                         }

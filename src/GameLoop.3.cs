@@ -388,7 +388,7 @@ public partial class GameLoop : MonoBehaviour {
             textAfterRicher = "<color=\"white\">" + textAfterRicher;
 
 
-            DisplayedText.text = "<mspace=3.0em>" + textAfterRicher.ToString() + "</mspace>";
+            DisplayedText.text = "<mspace=3.0em>" + textAfterRicher + "</mspace>";
         }
         else
         {

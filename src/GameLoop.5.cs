@@ -108,10 +108,10 @@ public partial class GameLoop : MonoBehaviour {
 	{
         // Except also drops duplicates, so this counts distinct selectable countries that are not
         // enemy held.
-        List<string> unconqueredCountries = Enumerable.Except(SelectableCountries, Player.EnemyCountries).ToList();
+        List<string> unconqueredCountries = SelectableCountries.Except(Player.EnemyCountries).ToList();
         // No dino appears once conquered plus enemy countries cover every map country, or when no
         // selectable country is free of enemies.
-        if (Enumerable.Count(Player.ConqueredCountries) + Enumerable.Count(Player.EnemyCountries) >= map.countries.Length || unconqueredCountries.Count <= 0) {
+        if (Player.ConqueredCountries.Count() + Player.EnemyCountries.Count() >= map.countries.Length || unconqueredCountries.Count <= 0) {
             return false;
         }
         return true;

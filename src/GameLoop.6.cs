@@ -104,7 +104,7 @@ public partial class GameLoop : MonoBehaviour
             int WrongButtonCounter = 0;
             foreach (GameObject AnswerButton in AnswerButtonList.OrderBy(x => rnd.Next()))
             {
-                string ScrambledAnswer = ((AnswerButton.GetComponentInChildren<TextMeshProUGUI>().text)).ToString();
+                string ScrambledAnswer = AnswerButton.GetComponentInChildren<TextMeshProUGUI>().text;
                 // The correct answer is never disabled. The comparison is against the visible
                 // button label, so labels must match CorrectAnswer exactly.
                 if (ScrambledAnswer != CurrentQuestion.CorrectAnswer)
@@ -167,7 +167,7 @@ public partial class GameLoop : MonoBehaviour
             // Index -1 marks a generated question that has no entry in the question bank.
             CurrentQuestion.Index = -1;
             CurrentQuestion.Country = SelectedFlag;
-            CurrentQuestion.Continent = map.countries[map.GetCountryIndex(SelectedFlag)].continent.ToString();
+            CurrentQuestion.Continent = map.countries[map.GetCountryIndex(SelectedFlag)].continent;
             CurrentQuestion.QuestionText = string.Empty;
             CurrentQuestion.CorrectAnswer = SelectedFlag;
             // Random.Range with ints excludes the upper bound, so any index from 0 to Count-1 can
@@ -197,7 +197,7 @@ public partial class GameLoop : MonoBehaviour
             string WrongAnswer3 = CountryNames[UnityEngine.Random.Range(0, CountryNames.Count())];
             CurrentQuestion.Index = -1;
             CurrentQuestion.Country = SelectedCapitalCountry;
-            CurrentQuestion.Continent = map.countries[map.GetCountryIndex(SelectedCapitalCountry)].continent.ToString();
+            CurrentQuestion.Continent = map.countries[map.GetCountryIndex(SelectedCapitalCountry)].continent;
             CurrentQuestion.QuestionText = string.Empty;
             CurrentQuestion.CorrectAnswer = GetCapitalFromCountryName(SelectedCapitalCountry);
             CurrentQuestion.WrongAnswer1 = GetCapitalFromCountryName(WrongAnswer1);
@@ -461,7 +461,7 @@ public partial class GameLoop : MonoBehaviour
             {
                 foreach (GameObject AnswerButton in AnswerButtonList)
                 {
-                    AnswerButton.GetComponent<UnityEngine.UI.Button>().interactable = false;
+                    AnswerButton.GetComponent<Button>().interactable = false;
                 }
                 ResetSelectedCountry();
             }
@@ -482,7 +482,7 @@ public partial class GameLoop : MonoBehaviour
                 Player.FlagMultiData.Remove(Player.FlagMultiData.Find(i => i.Country == CurrentQuestion.CorrectAnswer));
                 foreach (GameObject FlagButton in FlagAnswerButtonList)
                 {
-                    FlagButton.GetComponent<UnityEngine.UI.Button>().interactable = false;
+                    FlagButton.GetComponent<Button>().interactable = false;
                 }
                 // This disables the Button component on the flag image's parent, on top of making
                 // every flag button non-interactable above.
@@ -508,7 +508,7 @@ public partial class GameLoop : MonoBehaviour
                 // There must be a FlagMultiData entry for SelectedCountryName; Find returns null
                 // otherwise and this line throws a NullReferenceException.
                 Player.FlagMultiData.Find(f => f.Country == SelectedCountryName).DisabledCountries.Add(flag.sprite.name);
-                flag.transform.parent.gameObject.GetComponent<UnityEngine.UI.Button>().interactable = false;
+                flag.transform.parent.gameObject.GetComponent<Button>().interactable = false;
                 PlayerChangeArmies(-1);
                 if (Player.EnemyCountries.Contains(SelectedCountryName))
                 {

@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using System.Runtime.CompilerServices;
 using WorldMapStrategyKit;
 using UnityEngine;
 using TMPro;
@@ -738,7 +737,7 @@ public partial class GameLoop : MonoBehaviour {
             ScoreMaxGlow.SetActive(true);
             // MAX replaces the plain multiplier text set just above whenever the cap has been
             // reached.
-            ScoreMultiplierHUD.text = ScoreMultiplierHUD.text = ScoreMultiplierHUD.text = "x" + Player.ScoreMultiplyer.ToString("F1") + "\nMAX";
+            ScoreMultiplierHUD.text = "x" + Player.ScoreMultiplyer.ToString("F1") + "\nMAX";
         }
         else {
             ScoreMaxGlow.SetActive(false);

@@ -291,11 +291,11 @@ public partial class GameLoop : MonoBehaviour
         //read in questions
         AllTriviaQuestions = CSVReader.Read("TriviaQuestions");
         CountryQuestions = CSVReader.Read("CountryQuestions");
-        this.Capitals = CSVReader.Read("Capitals");
+        Capitals = CSVReader.Read("Capitals");
 
         // The list order A to D fixes the index each answer button is addressed by.
-        this.AnswerButtonList = new List<GameObject> { AnswerButtonA, AnswerButtonB, AnswerButtonC, AnswerButtonD };
-        this.FlagAnswerButtonList = new List<GameObject>();
+        AnswerButtonList = new List<GameObject> { AnswerButtonA, AnswerButtonB, AnswerButtonC, AnswerButtonD };
+        FlagAnswerButtonList = new List<GameObject>();
 
         AnimationManager = GetComponent<AnimationManager>();
 
@@ -327,7 +327,7 @@ public partial class GameLoop : MonoBehaviour
             Manager.Instance.SameSessionRestart = false;
             // Player is read again from Manager so the new session uses whatever Manager holds
             // now, not the reference cached in Start.
-            this.Player = Manager.Player;
+            Player = Manager.Player;
             ClearDialogue();
             AllNodes.Clear();
             SelectableCountries.Clear();

@@ -31,8 +31,8 @@ public class UpgradeNode : MonoBehaviour
 
         GetUpgradeName(Upgrade);
 
-        this.gameObject.GetComponent<TooltipHandler>().ThisMouseoverText = UpgradeName;
-        this.gameObject.GetComponent<Image>().sprite = UpgradeIcon;
+        gameObject.GetComponent<TooltipHandler>().ThisMouseoverText = UpgradeName;
+        gameObject.GetComponent<Image>().sprite = UpgradeIcon;
 
         // The glow shows only when the node is not acquired and is clickable. Acquired nodes keep
         // interactable true because ButtonClicked disables the component instead.
