@@ -184,7 +184,7 @@ public partial class GameLoop : MonoBehaviour
                 {
                     StatsPanel.SetActive(true);
                     UpdateHightlighting();
-                    FlyToCountry(SelectedCountryIndex, 2.0f, false, false); 
+                    FlyToCountry(SelectedCountryIndex, DefaultFlyDuration, false, false); 
 
                     if (Player.FlagMode) { GenerateMultiflagQuestion(); }    
                 }
@@ -393,12 +393,12 @@ public partial class GameLoop : MonoBehaviour
                     CurrentQuestion.FlyTo = "done";
                     SelectedCountryIndex = map.GetCountryIndex(CurrentQuestion.Country);
                     SelectedCountryName = CurrentQuestion.Country;
-                    FlyToCountry(SelectedCountryIndex, 2.0f, false, false);
+                    FlyToCountry(SelectedCountryIndex, DefaultFlyDuration, false, false);
                     UpdateHightlighting();                                       
                 }
                 else if (CurrentQuestion.FlyTo == "centre")
                 {
-                    CentreCamera(2.0f);
+                    CentreCamera(DefaultFlyDuration);
                     CurrentQuestion.FlyTo = "done";
                 }
                 break;
@@ -411,7 +411,7 @@ public partial class GameLoop : MonoBehaviour
                 CurrentPhase = GamePhases.DIALOGUE;
                 UpdateDialogue(NextPhase);
 
-                FlyToLastConquered(2.0f);
+                FlyToLastConquered(DefaultFlyDuration);
                 //continue to NEXTCOUNTRY. You can't lose on a trivia question     
 
                 break;
@@ -420,7 +420,7 @@ public partial class GameLoop : MonoBehaviour
                 NextPhase = GamePhases.NEXTCOUNTRY;
                 CurrentPhase = GamePhases.DIALOGUE;
                 UpdateDialogue(NextPhase);
-                FlyToLastConquered(2.0f);
+                FlyToLastConquered(DefaultFlyDuration);
                 //continue to NEXTCOUNTRY. You can't lose on a trivia question     
                 break;
             
@@ -457,7 +457,7 @@ public partial class GameLoop : MonoBehaviour
                 // once.
                 string newCountry = map.countries[enemyIndex].name;
                 Player.EnemyCountries.Add(newCountry);
-                FlyToCountry(enemyIndex, 2.0f, true, false);
+                FlyToCountry(enemyIndex, DefaultFlyDuration, true, false);
                 UpdateHightlighting();
 
                 if (!Player.EnemyFirstAppeared)
@@ -510,7 +510,7 @@ public partial class GameLoop : MonoBehaviour
                     // should loose country to 'known enemy'
                     Player.EnemyCountries.Add(spreadCountry);
 
-                    FlyToCountry(spreadCountryIndex, 2.0f, true, false);
+                    FlyToCountry(spreadCountryIndex, DefaultFlyDuration, true, false);
 
                     if (Player.EnemyCountries.Count() >= Player.EnemyCountriesToLose)
                     {
@@ -728,7 +728,7 @@ public partial class GameLoop : MonoBehaviour
                 SelectedCountryName = revoltCountry;
                 SelectedCountryIndex = map.GetCountryIndex(revoltCountry);
 
-                FlyToCountry(SelectedCountryIndex, 2.0f, true, false);
+                FlyToCountry(SelectedCountryIndex, DefaultFlyDuration, true, false);
                 // This hides country name labels during the revolt so the map does not show the
                 // answer.
                 map.showCountryNames = false; // stop this from totally ruining the fun
@@ -763,7 +763,7 @@ public partial class GameLoop : MonoBehaviour
                 ResetSelectedCountry();
                 UpdateHightlighting();
 
-                FlyToLastConquered(2.0f);
+                FlyToLastConquered(DefaultFlyDuration);
 
                 NextPhase = GamePhases.NEXTCOUNTRY;
                 UpdateDialogue(GamePhases.NEXTCOUNTRY);
@@ -783,7 +783,7 @@ public partial class GameLoop : MonoBehaviour
                 UpdateHightlighting();
                 ResetInputText();
 
-                FlyToLastConquered(2.0f);
+                FlyToLastConquered(DefaultFlyDuration);
 
                 if (CheckForLoss())
                 {
@@ -837,7 +837,7 @@ public partial class GameLoop : MonoBehaviour
             case GamePhases.FLAGANSWER:
                 if (CurrentQuestion.FlyTo == "centre")
                 {
-                    CentreCamera(2.0f);
+                    CentreCamera(DefaultFlyDuration);
                     CurrentQuestion.FlyTo = "done";
                 }
                 break;
@@ -846,7 +846,7 @@ public partial class GameLoop : MonoBehaviour
                 NextPhase = GamePhases.NEXTCOUNTRY;
                 CurrentPhase = GamePhases.DIALOGUE;
                 UpdateDialogue(NextPhase);
-                FlyToLastConquered(2.0f);
+                FlyToLastConquered(DefaultFlyDuration);
 
                 break;
 
@@ -855,7 +855,7 @@ public partial class GameLoop : MonoBehaviour
                 NextPhase = GamePhases.NEXTCOUNTRY;
                 CurrentPhase = GamePhases.DIALOGUE;
                 UpdateDialogue(NextPhase);
-                FlyToLastConquered(2.0f);
+                FlyToLastConquered(DefaultFlyDuration);
                 break;
 
             
@@ -885,7 +885,7 @@ public partial class GameLoop : MonoBehaviour
             case GamePhases.CAPITALANSWER:
                 if (CurrentQuestion.FlyTo == "start")
                 {
-                    FlyToCountry(SelectedCountryIndex, 2.0f, true, false);
+                    FlyToCountry(SelectedCountryIndex, DefaultFlyDuration, true, false);
                     UpdateHightlighting();
                     CurrentQuestion.FlyTo = "done";
                 }
@@ -900,7 +900,7 @@ public partial class GameLoop : MonoBehaviour
                 // As part of the revamping these questions are no longer repeatable until resetting. 
                 Player.CompletedCapitalCountries.Add(CurrentQuestion.Country);
 
-                FlyToLastConquered(2.0f);
+                FlyToLastConquered(DefaultFlyDuration);
 
                 break;
 
@@ -910,7 +910,7 @@ public partial class GameLoop : MonoBehaviour
                 NextPhase = GamePhases.NEXTCOUNTRY;
                 CurrentPhase = GamePhases.DIALOGUE;
                 UpdateDialogue(NextPhase);
-                FlyToLastConquered(2.0f);
+                FlyToLastConquered(DefaultFlyDuration);
 
                 break;
 
@@ -968,7 +968,7 @@ public partial class GameLoop : MonoBehaviour
                 // has stopped before rolling a special phase.
                 if (AskArmyPause)
                 {
-                    FlyToLastConquered(2.0f);
+                    FlyToLastConquered(DefaultFlyDuration);
                     AskArmyPause = false;
                 }
                 else if (!map.isFlying)

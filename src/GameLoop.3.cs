@@ -131,7 +131,7 @@ public partial class GameLoop : MonoBehaviour {
                 // that nothing happens until the timer, counted down per frame below, drops to 0
                 // or less, and from then on the key repeats every frame. Releasing all keys resets
                 // it.
-                if (BackSpaceTimer == 0.5f || BackSpaceTimer <= 0f)
+                if (BackSpaceTimer == BackSpaceTimerDefault || BackSpaceTimer <= 0f)
                 {                   
                     if (TextCursorPosition > 0)
                     {
@@ -208,7 +208,7 @@ public partial class GameLoop : MonoBehaviour {
         }
         else
         {
-            BackSpaceTimer = 0.5f;
+            BackSpaceTimer = BackSpaceTimerDefault;
         }
     }
 
@@ -255,7 +255,7 @@ public partial class GameLoop : MonoBehaviour {
 
             else if (Input.GetKey(KeyCode.LeftArrow) || Input.GetKey(KeyCode.Backspace))
             {
-                if (BackSpaceTimer == 0.5f || BackSpaceTimer <= 0f)
+                if (BackSpaceTimer == BackSpaceTimerDefault || BackSpaceTimer <= 0f)
                 {
                     if (TextCursorPosition > 0)
                     {
@@ -361,7 +361,7 @@ public partial class GameLoop : MonoBehaviour {
         }
         else
         {
-            BackSpaceTimer = 0.5f;
+            BackSpaceTimer = BackSpaceTimerDefault;
         }
 
     }

@@ -228,7 +228,7 @@ public partial class GameLoop : MonoBehaviour {
     }
     
     
-    private void CentreCamera(float duration = 2f)
+    private void CentreCamera(float duration = DefaultFlyDuration)
     {
         map.allowUserDrag = false;
         // With the default 2 second duration, faster flying gives a 1 second flight, which matches
@@ -281,11 +281,11 @@ public partial class GameLoop : MonoBehaviour {
     }
 
 
-    private void FlyToLastConquered(float speed = 2f)
+    private void FlyToLastConquered(float duration = DefaultFlyDuration)
     {
         // The zoom override of 0.5 frames the last conquered country wider than the 0.2 used
         // elsewhere.
-        FlyToCountry(LastConqueredIndex, speed, false, false, 0.5f);
+        FlyToCountry(LastConqueredIndex, duration, false, false, 0.5f);
     }
     
     
@@ -814,7 +814,7 @@ public partial class GameLoop : MonoBehaviour {
             RemainingCountryLastSelectedIndex = 0;
         }
         string nextCountry = remainingCountryNames[RemainingCountryLastSelectedIndex];
-        FlyToCountry(map.GetCountryIndex(nextCountry), 2f, false, false, 0.2f);
+        FlyToCountry(map.GetCountryIndex(nextCountry), DefaultFlyDuration, false, false, 0.2f);
         RemainingCountryLastSelectedIndex++;
     }
     

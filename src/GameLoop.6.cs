@@ -298,7 +298,7 @@ public partial class GameLoop : MonoBehaviour
                         if (BlitzGameRunCount >= BlitzGameRunTotal)
                         {
                             AudioManager.Stop("TimerTicking");
-                            CentreCamera(2f);
+                            CentreCamera(DefaultFlyDuration);
                             CurrentPhase = GamePhases.DIALOGUE;
                             NextPhase = GamePhases.CRAIGPAUSE;
                             UpdateDialogue(GamePhases.CRAIGPAUSE);
@@ -566,7 +566,7 @@ public partial class GameLoop : MonoBehaviour
                     if (BlitzGameRunCount >= BlitzGameRunTotal)
                     {
                         AudioManager.Stop("TimerTicking");
-                        CentreCamera(2f);
+                        CentreCamera(DefaultFlyDuration);
                         // Unlike text blitz, this sets CRAIGPAUSE as the current phase directly,
                         // without going through DIALOGUE and NextPhase.
                         CurrentPhase = GamePhases.CRAIGPAUSE;

@@ -182,7 +182,7 @@ public partial class GameLoop : MonoBehaviour {
         if (MissionFindCountryIndex >= availCountries.Count()) {
             MissionFindCountryIndex = 0;
         }
-        FlyToCountry(map.GetCountryIndex(availCountries[MissionFindCountryIndex]), 2f, false, true, 0.2f);
+        FlyToCountry(map.GetCountryIndex(availCountries[MissionFindCountryIndex]), DefaultFlyDuration, false, true, 0.2f);
         MissionFindCountryIndex++;
     }
 

@@ -247,7 +247,7 @@ public partial class GameLoop : MonoBehaviour
     /// <summary>
     /// This counts down from BackSpaceTimerDefault, which is the value it is reset to.
     /// </summary>
-    private float BackSpaceTimer = 0.5f;
+    private float BackSpaceTimer = BackSpaceTimerDefault;
     private const float BackSpaceTimerDefault = 0.5f;
 
     private Coroutine PreviousIntelCoroutine;
