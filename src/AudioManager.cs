@@ -76,9 +76,9 @@ public class AudioManager : MonoBehaviour
         MakeSound(s);
     }
 
-    public void PlayRandomSoundFromGroup(string SoundGroup)
+    public void PlayRandomSoundFromGroup(string groupName)
     {
-        SoundGroup sg = Array.Find(soundGroups, item => item.name == SoundGroup);
+        SoundGroup sg = Array.Find(soundGroups, item => item.name == groupName);
 
         Sound s = new Sound();
         s.clip = sg.audioClips[UnityEngine.Random.Range(0, sg.audioClips.Length)];
@@ -213,19 +213,19 @@ public class AudioManager : MonoBehaviour
     /// </summary>
     public IEnumerator FadeOut(string name, float FadeTime)
     {
-        Sound audioSource = Array.Find(sounds, sound => sound.name == name);
-        float startVolume = audioSource.source.volume;
+        Sound s = Array.Find(sounds, sound => sound.name == name);
+        float startVolume = s.source.volume;
 
         // Stays set for the whole fade so PlayRandomGameMusic defers the next track.
         MusicIsFading = true;
-        while (audioSource.source.volume > 0)
+        while (s.source.volume > 0)
         {
-            audioSource.source.volume -= startVolume * Time.deltaTime / FadeTime;
+            s.source.volume -= startVolume * Time.deltaTime / FadeTime;
             yield return null;
         }
 
-        audioSource.source.Stop();
-        audioSource.source.volume = startVolume;
+        s.source.Stop();
+        s.source.volume = startVolume;
         MusicIsFading = false;
     }
 }

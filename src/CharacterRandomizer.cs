@@ -71,7 +71,6 @@ public class CharacterRandomizer : MonoBehaviour
     {
         // Range's int max is exclusive, so 0 to 25 covers a to z.
         var letterIndex = Random.Range(0, 26);
-        char thisLetter = (char)('a' + letterIndex);
-        return thisLetter;
+        return (char)('a' + letterIndex);
     }
 }

@@ -11,7 +11,7 @@ public class FadingText : MonoBehaviour
     /// <summary>
     /// Taken off every frame, not every second: about 167 frames, roughly 2.8 s at 60 fps.
     /// </summary>
-    float fadeTime = 6f / 1000f;
+    float fadeStep = 6f / 1000f;
 
     void Awake()
     {
@@ -42,7 +42,7 @@ public class FadingText : MonoBehaviour
         yield return new WaitForSeconds(0.5f);
         while (textComponent.color.a > 0)
         {
-            textComponent.color -= new Color(0, 0, 0, fadeTime);
+            textComponent.color -= new Color(0, 0, 0, fadeStep);
             yield return null;
         }
         Destroy(gameObject);

@@ -282,7 +282,7 @@ public partial class GameLoop : MonoBehaviour
 
                 var indexTracker = -1;
 
-                var modifiedDict = new Dictionary<string, object>();
+                var selectedQuestion = new Dictionary<string, object>();
                 var qindexList = new List<int> { };
                 
 
@@ -298,10 +298,10 @@ public partial class GameLoop : MonoBehaviour
                 // SelectedCountryName; with an empty qindexList, Range(0, 0) returns 0 and
                 // qindexList[0] throws.
                 indexTracker = qindexList[UnityEngine.Random.Range(0, qindexList.Count())];
-                modifiedDict = CountryQuestions[indexTracker];
+                selectedQuestion = CountryQuestions[indexTracker];
                 
 
-                GenerateCurrentQuestion(indexTracker, modifiedDict);
+                GenerateCurrentQuestion(indexTracker, selectedQuestion);
                 GenerateTriviaButtonText();
 
                 // Handles instances where the question has been seen and logs them incorrect already
@@ -368,13 +368,13 @@ public partial class GameLoop : MonoBehaviour
                 while (Player.CompletedQuestionIndex.Contains(indexTracker) || indexTracker < 0)
                 { indexTracker = UnityEngine.Random.Range(0, TriviaQuestions.Count()); }
 
-                modifiedDict = TriviaQuestions[indexTracker];
+                selectedQuestion = TriviaQuestions[indexTracker];
 
-                GenerateCurrentQuestion(indexTracker, modifiedDict);
+                GenerateCurrentQuestion(indexTracker, selectedQuestion);
                 GenerateTriviaButtonText();
 
 
-                CurrentQuestion.FlyTo = modifiedDict["FlyTo"].ToString();
+                CurrentQuestion.FlyTo = selectedQuestion["FlyTo"].ToString();
 
                 UpdateDialogue(NextPhase);
                 NextPhase = GamePhases.TRIVIAANSWER;
@@ -455,8 +455,7 @@ public partial class GameLoop : MonoBehaviour
 
                 // enemyIndex is the last step of the walk, or the first pick if the walk broke at
                 // once.
-                string newCountry = map.countries[enemyIndex].name;
-                Player.EnemyCountries.Add(newCountry);
+                Player.EnemyCountries.Add(map.countries[enemyIndex].name);
                 FlyToCountry(enemyIndex, DefaultFlyDuration, true, false);
                 UpdateHightlighting();
 
@@ -570,37 +569,37 @@ public partial class GameLoop : MonoBehaviour
             case GamePhases.MISSIONGENERATE:
                 GeneratedMissions.Clear();
 
-                var test = new Dictionary<string, List<string>>{ };
+                var missionCountryLists = new Dictionary<string, List<string>>{ };
 
                 var missionButtons = new List<GameObject> { MissionButton1, MissionButton2, MissionButton3 };
                 var missionIcons = new List<GameObject> { RewardIcon1, RewardIcon2, RewardIcon3 };
                 var resourceRewardsList = new List<string> { "Armies", "Intel", "Upgrades" };
 
-                var missionIndex = new Mission();
+                var mission = new Mission();
 
                 // add any completed country lists to the SW mission generator, and then all of the gen countries to the held as well
-                var countriesHeld = new List<string>(Player.CompletedMissionNames);
-                foreach(Mission m in Player.CurrentMissions) { countriesHeld.Add(m.Title); }
+                var missionTitlesHeld = new List<string>(Player.CompletedMissionNames);
+                foreach(Mission m in Player.CurrentMissions) { missionTitlesHeld.Add(m.Title); }
 
-                // Each pass adds to test and reads back entry h, so test must hold at least h + 1
-                // entries after the call. Names already in countriesHeld (completed and current
-                // missions) are passed as exclusions.
+                // Each pass adds to missionCountryLists and reads back entry h, so it must hold at
+                // least h + 1 entries after the call. Names already in missionTitlesHeld (completed
+                // and current missions) are passed as exclusions.
                 for (int h = 0; h < 3; h++)
                 {            
-                    missionIndex = new Mission();
+                    mission = new Mission();
 
-                    SuperweaponDetails.AddRandomCountryListExcluding(test, countriesHeld);
-                    missionIndex.Title = test.Keys.ElementAt(h);
-                    missionIndex.CountryList = test.Values.ElementAt(h);
+                    SuperweaponDetails.AddRandomCountryListExcluding(missionCountryLists, missionTitlesHeld);
+                    mission.Title = missionCountryLists.Keys.ElementAt(h);
+                    mission.CountryList = missionCountryLists.Values.ElementAt(h);
 
-                    missionButtons[h].GetComponentInChildren<TextMeshProUGUI>().text = missionIndex.Title;
+                    missionButtons[h].GetComponentInChildren<TextMeshProUGUI>().text = mission.Title;
 
                     // assigns rewards. Changed to a list to avoid repeats
-                    if (h == 0) { missionIndex.Reward = "Superweapon"; }  
+                    if (h == 0) { mission.Reward = "Superweapon"; }  
                     else
                     {
-                        missionIndex.Reward = resourceRewardsList[UnityEngine.Random.Range(0, resourceRewardsList.Count)];
-                        resourceRewardsList.Remove(missionIndex.Reward);
+                        mission.Reward = resourceRewardsList[UnityEngine.Random.Range(0, resourceRewardsList.Count)];
+                        resourceRewardsList.Remove(mission.Reward);
                     }
                       
 
@@ -609,34 +608,34 @@ public partial class GameLoop : MonoBehaviour
 
 
 
-                    if (missionIndex.Reward == "Superweapon") {
-                        missionIndex.IconFilepath = "Icons/SuperWepIcon"; 
+                    if (mission.Reward == "Superweapon") {
+                        mission.IconFilepath = "Icons/SuperWepIcon"; 
                         // Reward amounts: superweapon +1, armies +5, intel +5, upgrades +3. The
                         // same number is shown as "+n" on the icon.
-                        missionIndex.RewardNumber = 1;
+                        mission.RewardNumber = 1;
                     }
 
-                    else if (missionIndex.Reward == "Armies") {
-                        missionIndex.IconFilepath = "Icons/ArmyIcon2"; 
-                        missionIndex.RewardNumber = 5;
+                    else if (mission.Reward == "Armies") {
+                        mission.IconFilepath = "Icons/ArmyIcon2"; 
+                        mission.RewardNumber = 5;
                     }
                     
-                    else if (missionIndex.Reward == "Intel") {
-                        missionIndex.IconFilepath = "Icons/IntelIcon2"; 
-                        missionIndex.RewardNumber = 5; }
+                    else if (mission.Reward == "Intel") {
+                        mission.IconFilepath = "Icons/IntelIcon2"; 
+                        mission.RewardNumber = 5; }
 
-                    else if (missionIndex.Reward == "Upgrades") {
-                        missionIndex.IconFilepath = "Icons/ChestIcon"; 
-                        missionIndex.RewardNumber = 3;
+                    else if (mission.Reward == "Upgrades") {
+                        mission.IconFilepath = "Icons/ChestIcon"; 
+                        mission.RewardNumber = 3;
                     }
 
                     else { Debug.Log("Error, no reward string found"); }    
 
-                    missionimg.sprite = Resources.Load<Sprite>(missionIndex.IconFilepath);
-                    missiontxt.text = "+" + missionIndex.RewardNumber.ToString();
+                    missionimg.sprite = Resources.Load<Sprite>(mission.IconFilepath);
+                    missiontxt.text = "+" + mission.RewardNumber.ToString();
 
 
-                    GeneratedMissions.Add(missionIndex);
+                    GeneratedMissions.Add(mission);
                 }
                 CurrentPhase = GamePhases.DIALOGUE; // there's remaining phasechanging to do that was there from a before the persistent mission fight
                 NextPhase = GamePhases.MISSIONSELECT;

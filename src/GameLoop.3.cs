@@ -199,8 +199,7 @@ public partial class GameLoop : MonoBehaviour {
                 {
                     // Places the cursor on the clicked character. TMP counts visible characters,
                     // not rich text tags.
-                    int index = TMP_TextUtilities.GetCursorIndexFromPosition(DisplayedText, Input.mousePosition, null);
-                    TextCursorPosition = index;
+                    TextCursorPosition = TMP_TextUtilities.GetCursorIndexFromPosition(DisplayedText, Input.mousePosition, null);
 
                     UpdateDisplayedText();
                 }
@@ -352,8 +351,7 @@ public partial class GameLoop : MonoBehaviour {
                 if (TMP_TextUtilities.IsIntersectingRectTransform
                      (DisplayedText.rectTransform, Input.mousePosition, null))
                 {
-                    int index = TMP_TextUtilities.GetCursorIndexFromPosition(DisplayedText, Input.mousePosition, null);
-                    TextCursorPosition = index;
+                    TextCursorPosition = TMP_TextUtilities.GetCursorIndexFromPosition(DisplayedText, Input.mousePosition, null);
 
                     UpdateDisplayedText();
                 }
@@ -687,9 +685,9 @@ public partial class GameLoop : MonoBehaviour {
         else if (input.Length > answer.Length)
         {
             //Each extra character counts as a mistake
-            int extraSpaces = input.Length - answer.Length;
+            int extraCharacters = input.Length - answer.Length;
 
-            typoCounter += extraSpaces;
+            typoCounter += extraCharacters;
             typoLocation = answer.Length;
         }
 

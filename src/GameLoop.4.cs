@@ -610,9 +610,9 @@ public partial class GameLoop : MonoBehaviour{
         else if(Player.UpgradeBonusCountries.Count() > 0) //Regenerate upgrade graphics
         {
             // Restores the flags from the stored names, which the render step below also uses.
-            foreach (string pair in Player.UpgradeBonusCountries)
+            foreach (string countryName in Player.UpgradeBonusCountries)
             {
-                int index = map.GetCountryIndex(pair);
+                int index = map.GetCountryIndex(countryName);
                 map.countries[index].upgrade = true;
             }
         }
@@ -620,19 +620,19 @@ public partial class GameLoop : MonoBehaviour{
         if (Player.UpgradeBonusCountries.Count() > 0)
         {
             //Render icons
-            foreach (string pair in Player.UpgradeBonusCountries)
+            foreach (string countryName in Player.UpgradeBonusCountries)
             {
                 GameObject go = Instantiate(ArmyWorldIcon);
                 // Named after the country so AquireUpgradeIcon can find and destroy it on
                 // conquest.
-                go.name = pair;
+                go.name = countryName;
                 go.transform.localScale = new Vector3(0.35f, 0.35f, 1);
                 go.transform.forward = map.renderViewport.transform.forward;
                 go.transform.parent = IconOverlayLayer.transform;
                 if (Player.UpsideDown) { go.GetComponent<SpriteRenderer>().flipY = true; go.GetComponent<SpriteRenderer>().flipX = true; }
-                if (pair == "Norway") {go.WMSK_MoveTo(map.countries[map.GetCountryIndex(pair)].center + new Vector2(-0.027f, -0.02f), true, 0.2f); }
-                else if (pair == "Vietnam") { go.WMSK_MoveTo(map.countries[map.GetCountryIndex(pair)].center + new Vector2(0.008f, -0.01f), true, 0.2f); }
-                else { go.WMSK_MoveTo(map.countries[map.GetCountryIndex(pair)].center, true, 0.2f); } 
+                if (countryName == "Norway") {go.WMSK_MoveTo(map.countries[map.GetCountryIndex(countryName)].center + new Vector2(-0.027f, -0.02f), true, 0.2f); }
+                else if (countryName == "Vietnam") { go.WMSK_MoveTo(map.countries[map.GetCountryIndex(countryName)].center + new Vector2(0.008f, -0.01f), true, 0.2f); }
+                else { go.WMSK_MoveTo(map.countries[map.GetCountryIndex(countryName)].center, true, 0.2f); } 
                 GameObjectAnimator anim = go.GetComponent<GameObjectAnimator>();
                 anim.preserveOriginalRotation = true;
                 anim.enableBuoyancyEffect = false;

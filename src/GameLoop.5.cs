@@ -29,8 +29,7 @@ public partial class GameLoop : MonoBehaviour {
         List<Region> borderingRegions = map.countries[countryIndex].regions[mainRegionIndex].neighbours;
 
         for (int i = 0; i < borderingRegions.Count; i++) {
-	        string countryName = borderingRegions[i].entity.name;
-	        neighbours.Add(countryName);
+	        neighbours.Add(borderingRegions[i].entity.name);
         }
 
         //  Also add landlinks, as well as any countries connected to those
@@ -393,14 +392,14 @@ public partial class GameLoop : MonoBehaviour {
         //
 
         //  Let player check selected country's capital by typing its name
-		string capital = SelectedCountryName;
+		string answer = SelectedCountryName;
 		// Outside capital mode the expected answer is the country name itself.
 		if (Player.CapitalMode) {
-			capital = GetCapitalFromCountryName(SelectedCountryName);
+			answer = GetCapitalFromCountryName(SelectedCountryName);
 		}
 
         //  If intel amount goes to zero, or the player happens to type in the correct answer some other way, deactivate the intel button
-        if (Player.Intel <= 0 || String.Equals(InputText.Trim(), capital, StringComparison.OrdinalIgnoreCase)) {    
+        if (Player.Intel <= 0 || String.Equals(InputText.Trim(), answer, StringComparison.OrdinalIgnoreCase)) {    
 			IntelButton.GetComponent<Button>().interactable = false;
 		} else {
             //  FLAG answers need more nuanced intel button control
@@ -763,17 +762,17 @@ public partial class GameLoop : MonoBehaviour {
         ScrambledAnswers = ScrambledAnswers.OrderBy(c => rand.Next()).ToList();
         
         //  Check whether the player already knows some wrong answers to this question
-        bool initiationCheck = false;
-        bool revoltIncorrectCheck = false;
+        bool hasIncorrectTriviaAnswers = false;
+        bool hasIncorrectCountryAnswers = false;
         // Only one known-wrong set applies: trivia answers in TRIVIAQUESTION, country answers in
         // ENEMYQUESTION. In other phases all four buttons stay enabled.
         if (CurrentPhase == GamePhases.TRIVIAQUESTION) {
             if (Player.IncorrectTriviaAnswers.ContainsKey(CurrentQuestion.Index)) {
-                initiationCheck = true;
+                hasIncorrectTriviaAnswers = true;
             }
         } else if (CurrentPhase == GamePhases.ENEMYQUESTION) {
             if (Player.IncorrectCountryAnswers.ContainsKey(CurrentQuestion.Index)) {
-                revoltIncorrectCheck = true;
+                hasIncorrectCountryAnswers = true;
             }
         }
 
@@ -785,11 +784,11 @@ public partial class GameLoop : MonoBehaviour {
             AnswerButtonList[i].GetComponentInChildren<TextMeshProUGUI>().text = ScrambledAnswers[i];
 
             //  Don't reactivate intel answer button from a previous attempt [or if we've visited the world trivia question from another country]
-            if (revoltIncorrectCheck) {
+            if (hasIncorrectCountryAnswers) {
                 if (Player.IncorrectCountryAnswers[CurrentQuestion.Index].Contains(ScrambledAnswers[i])) {
                     AnswerButtonList[i].GetComponent<Button>().interactable = false;
                 }
-            } else if (initiationCheck) {
+            } else if (hasIncorrectTriviaAnswers) {
                 if (Player.IncorrectTriviaAnswers[CurrentQuestion.Index].Contains(ScrambledAnswers[i])) {
                     AnswerButtonList[i].GetComponent<Button>().interactable = false;
 			    }

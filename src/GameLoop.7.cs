@@ -517,12 +517,12 @@ public partial class GameLoop : MonoBehaviour {
 
     //GenerateCraigQuestion: Generates answers that have the same continent as the correct answer.
     private void GenerateCraigQuestion (string SelectedCountry) {
-        string str;
+        string correctAnswer;
         if (Player.CapitalMode) {
-            str = GetCapitalFromCountryName(SelectedCountry);
+            correctAnswer = GetCapitalFromCountryName(SelectedCountry);
         }
         else {
-            str = SelectedCountry;
+            correctAnswer = SelectedCountry;
         }
         List<string> sameContinentCountries = new List<string>();
         //Sets up the question
@@ -531,7 +531,7 @@ public partial class GameLoop : MonoBehaviour {
 
         CurrentQuestion.Continent = map.countries[map.GetCountryIndex(SelectedCountry)].continent;
         CurrentQuestion.QuestionText = string.Empty;
-        CurrentQuestion.CorrectAnswer = str;
+        CurrentQuestion.CorrectAnswer = correctAnswer;
         foreach (Country country in map.countries) {
             if (country.continent == CurrentQuestion.Continent) {
                 sameContinentCountries.Add(country.name);

@@ -37,19 +37,19 @@ using UnityEngine.UI;
             // previous country's panel, or Africa.
             GameObject parentObject = AfricaPanel;
 
-            List<string> dictionaryToUse = new List<string>();
+            List<string> discoveredCountries = new List<string>();
 
             // Capital mode reads a separate discovered list.
             if (GameLoop.Instance.Player.CapitalMode)
             {
-                dictionaryToUse = Manager.PlayerProgress.DiscoveredCapitalCountries;
+                discoveredCountries = Manager.PlayerProgress.DiscoveredCapitalCountries;
             }
             else
             {
-                dictionaryToUse = Manager.PlayerProgress.DiscoveredCountries;
+                discoveredCountries = Manager.PlayerProgress.DiscoveredCountries;
             }
 
-            foreach (var country in dictionaryToUse)
+            foreach (var country in discoveredCountries)
             {
                 if (!ReferenceCountries.ContainsKey(country))
                 {

@@ -256,29 +256,29 @@ public static class SuperweaponDetails {
   }
 
   public static void AddRandomCountryList(Dictionary<string, List<string>> existingSuperweaponList) {
-    var randomCountryList = GetAllCountryLists();
+    var allCountryLists = GetAllCountryLists();
     // Random.Range with ints excludes the upper bound, so the index runs 0 to Count-1.
-    string selectedKey = randomCountryList.ElementAt(Random.Range(0, randomCountryList.Count)).Key;
+    string selectedKey = allCountryLists.ElementAt(Random.Range(0, allCountryLists.Count)).Key;
 
     // Retries until it hits a group not yet chosen. The caller must leave at least one of the
     // groups unused, or this loop never ends.
     while(existingSuperweaponList.ContainsKey(selectedKey)) {
-      selectedKey = randomCountryList.ElementAt(Random.Range(0, randomCountryList.Count)).Key;
+      selectedKey = allCountryLists.ElementAt(Random.Range(0, allCountryLists.Count)).Key;
     }
     // The list comes from the dictionary built in this call, so it is not shared with lists handed
     // out by earlier calls.
-    existingSuperweaponList.Add(selectedKey, randomCountryList[selectedKey]);
+    existingSuperweaponList.Add(selectedKey, allCountryLists[selectedKey]);
   }
   
   public static void AddRandomCountryListExcluding(Dictionary<string, List<string>> existingSuperweaponList, List<string> exclusionKeyList) {
-    var randomCountryList = GetAllCountryLists();
-    string selectedKey = randomCountryList.ElementAt(Random.Range(0, randomCountryList.Count)).Key;
+    var allCountryLists = GetAllCountryLists();
+    string selectedKey = allCountryLists.ElementAt(Random.Range(0, allCountryLists.Count)).Key;
 
     // Same as above, but a key must also be absent from the exclusion list, so at least one group
     // must be neither chosen nor excluded.
     while(existingSuperweaponList.ContainsKey(selectedKey) || exclusionKeyList.Contains(selectedKey)) {
-      selectedKey = randomCountryList.ElementAt(Random.Range(0, randomCountryList.Count)).Key;
+      selectedKey = allCountryLists.ElementAt(Random.Range(0, allCountryLists.Count)).Key;
     }
-    existingSuperweaponList.Add(selectedKey, randomCountryList[selectedKey]);
+    existingSuperweaponList.Add(selectedKey, allCountryLists[selectedKey]);
   }
 }

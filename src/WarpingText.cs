@@ -6,7 +6,7 @@ public class WarpingText : MonoBehaviour
 {
     public string IncorrectLetters;
 
-    private TMPro.Examples.WarpTextExample Text;
+    private TMPro.Examples.WarpTextExample Warp;
     private TextMeshProUGUI TMPComponant;
 
     float time;
@@ -17,22 +17,22 @@ public class WarpingText : MonoBehaviour
         // The shake component is removed before the warp is added, so only one effect edits the
         // text vertices.
         Destroy(GetComponent<TMPro.Examples.VertexShakeA>());
-        Text = gameObject.AddComponent<TMPro.Examples.WarpTextExample>();
+        Warp = gameObject.AddComponent<TMPro.Examples.WarpTextExample>();
         // The warp is kept off until the first Update, after VertexCurve has been set below.
-        Text.enabled = false;
+        Warp.enabled = false;
         TMPComponant = GetComponent<TextMeshProUGUI>();
         TMPComponant.text = IncorrectLetters;
 
         // Two peaks across the text width give a wave that rises from 2 to 5 and back, twice.
-        Text.VertexCurve = new AnimationCurve(new Keyframe(0, 2), new Keyframe(0.25f, 5), new Keyframe(0.5f, 2), new Keyframe(0.75f, 5), new Keyframe(1, 2));
+        Warp.VertexCurve = new AnimationCurve(new Keyframe(0, 2), new Keyframe(0.25f, 5), new Keyframe(0.5f, 2), new Keyframe(0.75f, 5), new Keyframe(1, 2));
     }
 
     // Update is called once per frame
     void Update()
     {
-        if(!Text.enabled)
+        if(!Warp.enabled)
         {
-            Text.enabled = true;
+            Warp.enabled = true;
         }
         
         time += Time.deltaTime / Duration;
@@ -42,7 +42,7 @@ public class WarpingText : MonoBehaviour
 
         // time runs from 0 to 1 over Duration seconds, so the warp reaches its full scale of 30
         // as the object is destroyed.
-        Text.CurveScale = Mathf.Lerp(0, 30, time);
+        Warp.CurveScale = Mathf.Lerp(0, 30, time);
 
         if(time >= 1)
         {
